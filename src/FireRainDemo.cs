@@ -1,0 +1,48 @@
+using UnityEngine;
+
+/// <summary>
+/// Demo for Rain Effect
+/// </summary>
+public class FireRainDemo : MonoBehaviour
+{
+    private EffectRainBehaviour _effectBehaviour;
+
+    private void Start()
+    {
+        // Needs EventManager.Instance set already, which its Awake does before any Start.
+        EventManager.Instance.RegisterCallback(EventManager.EventID.MOUSE_DOWN, HandleMouseDownCallback);
+    }
+    
+    /// <summary>
+    /// On mouse down we start our rain effect.
+    /// </summary>
+    /// <param name="eventID">MOUSE_DOWN Event registered as a callback</param>
+    void HandleMouseDownCallback(EventManager.EventID eventID)
+    {
+        // Looked up on each click, so the component must be on this object.
+        _effectBehaviour = GetComponent<EffectRainBehaviour>();
+
+        if (InputManager.s_hitInfo.collider == null)
+        {
+            _effectBehaviour.StartEffect();
+        }
+        else
+        {
+            // Passes a point relative to this object, while the no-hit path passes the world
+            // position.
+            _effectBehaviour.StartEffect(InputManager.s_hitInfo.point - transform.position);
+        }
+    }
+
+    /// <summary>
+    /// Unregister our mouse down event when the game object is disabled
+    /// </summary>
+    private void OnDisable()
+    {
+        // Skips the unregister outside play mode.
+        if (Application.isPlaying)
+        {
+            EventManager.Instance.UnregisterCallback(EventManager.EventID.MOUSE_DOWN, HandleMouseDownCallback);
+        }
+    }
+}
