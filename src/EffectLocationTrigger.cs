@@ -27,7 +27,7 @@ public class EffectLocationTrigger : MonoBehaviour
 		_trackDuration = trackDuration;
 	}
 			
-	void	OnCollision(Collision info)
+	void	OnCollisionEnter(Collision info)
 	{
 		if(info != null &&
 			(_cullingMask.value & 1 << info.gameObject.layer) == 0)

@@ -54,6 +54,7 @@ public class EffectProjectileBehaviour : MonoBehaviour
 			
 	public void	StartEffect(Vector3 direction)
 	{
+		_effectDirection = direction;
 		StartCoroutine(ActionEffect());
 	}
 			

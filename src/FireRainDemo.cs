@@ -28,9 +28,8 @@ public class FireRainDemo : MonoBehaviour
         }
         else
         {
-            // Passes a point relative to this object, while the no-hit path passes the world
-            // position.
-            _effectBehaviour.StartEffect(InputManager.s_hitInfo.point - transform.position);
+            // The rain is centred on the clicked point, in world space like the no-hit path.
+            _effectBehaviour.StartEffect(InputManager.s_hitInfo.point);
         }
     }
 

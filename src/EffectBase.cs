@@ -1,0 +1,192 @@
+using UnityEngine;
+using System.Collections;
+using System.Collections.Generic;
+
+/// <summary>
+/// Base of the emitter-driven effects: spawns the emitter prefabs of its LOD as children, follows
+/// LOD changes, and plays the activation sound and then the ambient loop.
+/// </summary>
+public abstract class EffectBase : MonoBehaviour
+{
+	public ParticleEmitter[]		_lowLODEmitters;
+	public ParticleEmitter[]		_mediumLODEmitters;
+	public ParticleEmitter[]		_highLODEmitters;
+
+	public AudioClip[]				_lowQualityActivateSFX;
+	public AudioClip[]				_mediumQualityActivateSFX;
+	public AudioClip[]				_highQualityActivateSFX;
+	public AudioClip[]				_lowQualityAmbientSFX;
+	public AudioClip[]				_mediumQualityAmbientSFX;
+	public AudioClip[]				_highQualityAmbientSFX;
+
+	public AudioSource				_activationAudioSource;
+	public AudioSource				_ambientAudioSource;
+	public float					_activateToAmbientDelay;
+
+	public Effect.EFFECT_LOD		_effectLODSetting = Effect.EFFECT_LOD.HIGH;
+	public bool						_active;
+
+	protected List<ParticleEmitter>	_currentEmitters = new List<ParticleEmitter>();
+
+	/// <summary>
+	/// A LOD change sets the effect up again; the registration is removed when disabled.
+	/// </summary>
+	protected void	RegisterLODInterest()
+	{
+		EventManager.Instance.RegisterCallback(EventManager.EventID.LOD_SETTING_CHANGED, HandleLODChange);
+	}
+
+	void	HandleLODChange(EventManager.EventID eventID)
+	{
+		if(eventID == EventManager.EventID.LOD_SETTING_CHANGED)
+		{
+			Init();
+		}
+	}
+
+	void	OnDisable()
+	{
+		if(Application.isPlaying && EventManager.Instance != null)
+		{
+			EventManager.Instance.UnregisterCallback(EventManager.EventID.LOD_SETTING_CHANGED, HandleLODChange);
+		}
+	}
+
+	/// <summary>
+	/// The activation sound plays once; the ambient sound loops.
+	/// </summary>
+	protected void	SetupAudioSources()
+	{
+		if(_activationAudioSource != null)
+		{
+			_activationAudioSource.playOnAwake = _activationAudioSource.loop = false;
+		}
+
+		if(_ambientAudioSource != null)
+		{
+			_ambientAudioSource.playOnAwake = false;
+			_ambientAudioSource.loop = true;
+		}
+	}
+
+	protected abstract void	Init();
+
+	/// <summary>
+	/// Replaces the previous emitters with this LOD's emitter prefabs, as children of the effect.
+	/// </summary>
+	protected void	SpawnEffectEmitters()
+	{
+		foreach(ParticleEmitter emitter in _currentEmitters)
+		{
+			if(emitter != null)
+			{
+				Destroy(emitter.gameObject);
+			}
+		}
+		_currentEmitters.Clear();
+
+		ParticleEmitter[] prefabs = PickForLOD(_lowLODEmitters, _mediumLODEmitters, _highLODEmitters);
+
+		if(prefabs == null)
+		{
+			return;
+		}
+
+		foreach(ParticleEmitter prefab in prefabs)
+		{
+			ParticleEmitter emitter = (ParticleEmitter)Instantiate(prefab, transform.position, transform.rotation);
+			emitter.transform.parent = transform;
+			_currentEmitters.Add(emitter);
+		}
+	}
+
+	T[]		PickForLOD<T>(T[] low, T[] medium, T[] high)
+	{
+		switch(_effectLODSetting)
+		{
+			case Effect.EFFECT_LOD.LOW:
+				return low;
+			case Effect.EFFECT_LOD.MEDIUM:
+				return medium;
+			default:
+				return high;
+		}
+	}
+
+	AudioClip	PickClip(AudioClip[] low, AudioClip[] medium, AudioClip[] high)
+	{
+		AudioClip[] clips = PickForLOD(low, medium, high);
+
+		if(clips == null || clips.Length == 0)
+		{
+			return null;
+		}
+
+		return clips[Random.Range(0, clips.Length)];
+	}
+
+	protected void	StartAudioEffects()
+	{
+		StartCoroutine(ActionAudio());
+	}
+
+	/// <summary>
+	/// The activation sound, then the ambient loop once the delay has passed.
+	/// </summary>
+	protected virtual IEnumerator	ActionAudio()
+	{
+		StartActivateAudio();
+
+		yield return new WaitForSeconds(_activateToAmbientDelay);
+
+		StartAmbientAudio();
+	}
+
+	public void		StartActivateAudio()
+	{
+		if(_activationAudioSource == null)
+		{
+			return;
+		}
+
+		AudioClip clip = PickClip(_lowQualityActivateSFX, _mediumQualityActivateSFX, _highQualityActivateSFX);
+
+		if(clip != null)
+		{
+			_activationAudioSource.clip = clip;
+			_activationAudioSource.Play();
+		}
+	}
+
+	public void		StartAmbientAudio()
+	{
+		if(_ambientAudioSource == null)
+		{
+			return;
+		}
+
+		AudioClip clip = PickClip(_lowQualityAmbientSFX, _mediumQualityAmbientSFX, _highQualityAmbientSFX);
+
+		if(clip != null)
+		{
+			_ambientAudioSource.clip = clip;
+			_ambientAudioSource.Play();
+		}
+	}
+
+	/// <summary>
+	/// Stops the ambient loop, and the activation sound too when stopActivateAudio is set.
+	/// </summary>
+	public void		StopAmbientAudio(bool stopActivateAudio)
+	{
+		if(_ambientAudioSource != null && _ambientAudioSource.isPlaying)
+		{
+			_ambientAudioSource.Stop();
+		}
+
+		if(stopActivateAudio && _activationAudioSource != null && _activationAudioSource.isPlaying)
+		{
+			_activationAudioSource.Stop();
+		}
+	}
+}
