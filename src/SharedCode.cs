@@ -12,5 +12,12 @@ public static class SharedCode
 
 	#region Add-ins, preferences, XML, version and checkpoints
 
+	/// <summary>
+	/// The state of a game in progress, taken when it is created.
+	/// </summary>
+	public class CheckPoint
+	{
+	}
+
 	#endregion
 }
