@@ -37,8 +37,8 @@ public class EffectLocationTrigger : MonoBehaviour
 		
 		if(_parentTracker != null)
 		{
-			// Only zero or negative durations are passed on to the tracker explicitly.
-			if(_trackDuration > 0.0f)
+			// Only a positive duration is passed on; otherwise the tracker picks its own.
+			if(_trackDuration <= 0.0f)
 			{
 				_parentTracker.AddEmissionPoint(info.contacts[0].point);
 			}
