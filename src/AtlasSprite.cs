@@ -172,16 +172,13 @@ public class AtlasSprite : MonoBehaviour
 
 	public static Material GetAtlasMaterialForName(string atlasName)
 	{
-		// Resources.Load ignores extensions, so ".mat" stays in the path and this load probably
-		// returns null.
 		string text = string.Concat(new string[]
 		{
 			AtlasSprite.mAssetFolder,
 			"/",
 			atlasName,
 			"/",
-			atlasName,
-			".mat"
+			atlasName
 		});
 		text = text.Replace("\\", "/");
 		text = text.Replace("Resources/", string.Empty);
