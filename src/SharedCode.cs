@@ -13,10 +13,167 @@ public static class SharedCode
 	#region Add-ins, preferences, XML, version and checkpoints
 
 	/// <summary>
-	/// The state of a game in progress, taken when it is created.
+	/// The store's bookkeeping: the event log uploaded when the store closes, the purchase
+	/// attempts, and the add-ins owned, which only AddInsWindowItem.HandlePurchase adds to.
+	/// </summary>
+	public static class AddIns
+	{
+		/// <summary>Each add-in's owned count is kept in preferences under this prefix and its name.</summary>
+		public const string mPurchasedKeyPrefix = "AddIn_";
+		public static bool ErrorsOccurred;
+		private static System.Text.StringBuilder mEventLog = new System.Text.StringBuilder();
+		private static System.Collections.Generic.Dictionary<AddInsWindow.AddInType, int> mCancellations = new System.Collections.Generic.Dictionary<AddInsWindow.AddInType, int>();
+
+		public static void LogEvent(string eventName, string details)
+		{
+			mEventLog.Append(Time.realtimeSinceStartup.ToString("0.00")).Append(' ').Append(eventName).Append(": ").Append(details).Append('\n');
+		}
+
+		/// <summary>
+		/// Hands over the log kept since the last call, headed by whether errors occurred, and
+		/// starts a new one; empty when nothing was logged.
+		/// </summary>
+		public static string GetEventLog()
+		{
+			if (mEventLog.Length == 0)
+				return string.Empty;
+			string log = "ErrorsOccurred: " + ErrorsOccurred + "\n" + mEventLog;
+			mEventLog.Length = 0;
+			ErrorsOccurred = false;
+			return log;
+		}
+
+		public static void ClearAttempts()
+		{
+			mCancellations.Clear();
+		}
+
+		/// <summary>Logs a cancelled purchase with how many times this type was attempted since the attempts were cleared.</summary>
+		public static void LogPurchaseCancellation(AddInsWindow.AddInType type)
+		{
+			int attempts;
+			mCancellations.TryGetValue(type, out attempts);
+			mCancellations[type] = ++attempts;
+			LogEvent("Purchase cancelled", type + " attempts: " + attempts);
+		}
+
+		public static int GetPurchasedAddins(AddInsWindow.AddInType type)
+		{
+			return PlayerPrefs.GetInt(mPurchasedKeyPrefix + AddInsWindowItem.GetTypeName(type), 0);
+		}
+
+		/// <summary>Nothing is owned any more (the editor's Clear button).</summary>
+		public static void ResetAllValues()
+		{
+			foreach (AddInsWindow.AddInType type in System.Enum.GetValues(typeof(AddInsWindow.AddInType)))
+				PlayerPrefs.DeleteKey(mPurchasedKeyPrefix + AddInsWindowItem.GetTypeName(type));
+		}
+	}
+
+	public static string Prefs_ReadXml(string key, string defaultXml)
+	{
+		return Prefs_ReadXml(key, defaultXml, true);
+	}
+
+	/// <summary>
+	/// The XML kept under key, or defaultXml when there is none; writeDefault then keeps the
+	/// default under key too.
+	/// </summary>
+	public static string Prefs_ReadXml(string key, string defaultXml, bool writeDefault)
+	{
+		if (PlayerPrefs.HasKey(key))
+			return PlayerPrefs.GetString(key, defaultXml);
+		if (writeDefault)
+			Prefs_WriteString(key, defaultXml);
+		return defaultXml;
+	}
+
+	public static void Prefs_WriteString(string key, string value)
+	{
+		PlayerPrefs.SetString(key, value);
+	}
+
+	/// <summary>
+	/// The attribute's text, empty when it is missing. Text is escaped before it is set, so the
+	/// escapes are undone here; &amp;amp; goes last, so text that held "&amp;lt;" comes back as it was.
+	/// </summary>
+	public static string GetAttributeValue(System.Xml.XmlNode node, string name)
+	{
+		System.Xml.XmlAttribute attribute = node.Attributes[name];
+		if (attribute == null)
+			return string.Empty;
+		return attribute.Value.Replace("&lt;", "<").Replace("&gt;", ">").Replace("&quot;", "\"").Replace("&apos;", "'").Replace("&amp;", "&");
+	}
+
+	/// <summary>The attribute as a number; 0 when it is missing or not one.</summary>
+	public static int GetAttributeValue_Int(System.Xml.XmlNode node, string name)
+	{
+		int value;
+		int.TryParse(GetAttributeValue(node, name), out value);
+		return value;
+	}
+
+	public static void SetAttributeValue(System.Xml.XmlNode node, string name, string value)
+	{
+		((System.Xml.XmlElement)node).SetAttribute(name, value);
+	}
+
+	/// <summary>Logs how many textures, materials and meshes are loaded, to follow what a cleanup frees.</summary>
+	public static void LogLoadedResources()
+	{
+		Debug.Log("Loaded resources: textures " + Resources.FindObjectsOfTypeAll(typeof(Texture)).Length + ", materials " + Resources.FindObjectsOfTypeAll(typeof(Material)).Length + ", meshes " + Resources.FindObjectsOfTypeAll(typeof(Mesh)).Length);
+	}
+
+	/// <summary>
+	/// Compares dotted versions number by number, a missing or unreadable part counting as 0:
+	/// positive when a is newer than b, negative when it is older, 0 when they are the same.
+	/// </summary>
+	public static int CompareVersion(string a, string b)
+	{
+		string[] partsA = a.Split('.'), partsB = b.Split('.');
+		for (int i = 0; i < partsA.Length || i < partsB.Length; i++)
+		{
+			int x = 0, y = 0;
+			if (i < partsA.Length)
+				int.TryParse(partsA[i], out x);
+			if (i < partsB.Length)
+				int.TryParse(partsB[i], out y);
+			if (x != y)
+				return x.CompareTo(y);
+		}
+		return 0;
+	}
+
+	/// <summary>
+	/// The state of a game in progress, taken when it is created. Its backup is kept in
+	/// preferences when the player quits mid-game, and dropped once the app has focus again.
 	/// </summary>
 	public class CheckPoint
 	{
+		private const string ppBackup = "CheckPoint";
+		public float m_Time;
+
+		public CheckPoint()
+		{
+			m_Time = Time.time;
+		}
+
+		public void CreateBackup()
+		{
+			System.Xml.XmlDocument doc = new System.Xml.XmlDocument();
+			SetAttributeValue(doc.AppendChild(doc.CreateElement("CheckPoint")), "time", m_Time.ToString(System.Globalization.CultureInfo.InvariantCulture));
+			Prefs_WriteString(ppBackup, doc.OuterXml);
+		}
+
+		public static bool BackupExists
+		{
+			get { return PlayerPrefs.HasKey(ppBackup); }
+		}
+
+		public static void DeleteBackup()
+		{
+			PlayerPrefs.DeleteKey(ppBackup);
+		}
 	}
 
 	#endregion
