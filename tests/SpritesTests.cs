@@ -120,7 +120,7 @@ public class SpritesTests : SceneTest
         Assert.Equal(2, Ships().Length);
         Host.Run(30);
         Assert.Equal(3, Ships().Length);
-        Assert.Equal(0, manager.ManualSpawn(1, 0));
+        Assert.Equal(0, manager.ManualSpawn(1, 0) + manager.ManualSpawnAroundScreen(1, 0));
         manager.ResetAll();
         Assert.Equal(2, manager.ManualSpawnAroundScreen(2, 0));
         var b = CameraHelper.mScreenBounds3D;
@@ -141,10 +141,10 @@ public class SpritesTests : SceneTest
         Host.Frame();
         Assert.Equal(4, manager.ManualSpawn(4, 0));
         var b = CameraHelper.mScreenBounds3D;
-        float[] ys = Ships().Select(s => s.transform.position.y).OrderBy(y => y).ToArray();
-        float gap = Mathf.Min(Mathf.Abs(offset), (b.m_Bounds.size.y - 2) / 4);
+        float[] ys = Ships().Select(s => s.transform.position.y).ToArray();
+        float gap = System.Math.Sign(offset) * Mathf.Min(Mathf.Abs(offset), (b.m_Bounds.size.y - 2) / 4);
         for (int i = 1; i < 4; i++) Assert.Equal(gap, ys[i] - ys[i - 1], 3);
-        Assert.True(offset > 0 ? ys[3] + 1 <= b.m_Top + 1e-3f : ys[0] - 1 >= b.m_Bottom - 1e-3f);
+        Assert.True(offset > 0 ? ys[3] + 1 <= b.m_Top + 1e-3f : ys[3] - 1 >= b.m_Bottom - 1e-3f);
     }
 
     [Fact]
@@ -306,12 +306,12 @@ public class SpritesTests : SceneTest
         Host.Frame();
         Near(new Vector3(95, 0, 0), line.GetPosition(1));
         PauseButton.mGamePaused = true;
-        Host.Frame();
+        Host.Run(60);
         Assert.False(line.enabled);
         PauseButton.mGamePaused = false;
-        Host.Frame();
+        Host.Run(2);
         Assert.True(line.enabled);
-        Host.Run(32);
+        Host.Run(31);
         Assert.False(beam.IsFiring);
         Assert.False(line.enabled);
     }
