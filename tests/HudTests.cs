@@ -190,6 +190,52 @@ public class HudTests : SceneTest
         Assert.False(dialog.gameObject.activeSelf);
     }
 
+    [Fact]
+    public void RankPromptsPauseAndLeadToUpgradeOrSkip()
+    {
+        MainCamera();
+        Make<PauseButton>("PauseButton");
+        PauseButton.mGamePaused = false;
+        var addIns = new GameObject("ADD-INS");
+        addIns.SetActive(false);
+        Make<InventoryHUD_BG>("InventoryHUD_BG", h => h.m_Menus = new[] { addIns });
+        // Four buttons side by side, 1.5 units apart at 5 units ahead of the camera.
+        Clickable3DObject At(string name, Transform parent, float x) { var b = Button(name, parent); b.transform.position = new Vector3(x, 0, 5); return b; }
+        float ScreenX(float x) { return Screen.width / 2f * (1 + x / (5 * Mathf.Sin(Mathf.PI / 6) / Mathf.Cos(Mathf.PI / 6) * Screen.width / Screen.height)); }
+        var prompt = Make<AdvancedRankPrompt>("AdvancedRankPrompt", p =>
+        {
+            p.m_Title = Make<TextMesh>("Title", null, p.transform);
+            p.m_Details = Make<TextMesh>("Details", null, p.transform);
+            p.m_Ugrade = At("Upgrade", p.transform, -3);
+            p.m_Skip = At("Skip", p.transform, -1.5f);
+        });
+        var confirm = Make<AdvancedRanksConfirmationPrompt>("Confirm", c => { c.m_Close = At("Close", c.transform, 1.5f); c.m_GoBack = At("GoBack", c.transform, 3); });
+        Host.Frame();
+        Assert.False(prompt.gameObject.activeSelf);
+        Assert.False(confirm.gameObject.activeSelf);
+        Assert.Contains("reached the " + AddInsWindow.mAdvancedRankLimit + "th Rank!", prompt.m_Details.text);
+
+        prompt.Show();
+        Assert.True(PauseButton.mGamePaused);
+        Click(ScreenX(-1.5f), Screen.height / 2f);   // Skip
+        Assert.False(prompt.gameObject.activeSelf);
+        Assert.True(confirm.gameObject.activeSelf);
+        Click(ScreenX(3), Screen.height / 2f);   // Go Back
+        Assert.True(prompt.gameObject.activeSelf);
+        Assert.False(confirm.gameObject.activeSelf);
+        PauseButton.mGamePaused = false;
+        Click(ScreenX(-3), Screen.height / 2f);   // Upgrade
+        Assert.False(prompt.gameObject.activeSelf);
+        Assert.True(PauseButton.mGamePaused);
+        Assert.True(addIns.activeSelf);
+        Assert.True(InventoryHUD_BG.IsDialogShowing);
+
+        confirm.Show();
+        Click(ScreenX(1.5f), Screen.height / 2f);   // Close
+        Assert.False(confirm.gameObject.activeSelf);
+        Assert.False(PauseButton.mGamePaused);
+    }
+
     /// <summary>The raised events of a button under the pointer, and nothing for a button behind it.</summary>
     [Fact]
     public void ButtonRaisesOnlyForItsOwnCollider()
