@@ -113,18 +113,6 @@ public abstract class EffectBase : MonoBehaviour
 		}
 	}
 
-	AudioClip	PickClip(AudioClip[] low, AudioClip[] medium, AudioClip[] high)
-	{
-		AudioClip[] clips = PickForLOD(low, medium, high);
-
-		if(clips == null || clips.Length == 0)
-		{
-			return null;
-		}
-
-		return clips[Random.Range(0, clips.Length)];
-	}
-
 	protected void	StartAudioEffects()
 	{
 		StartCoroutine(ActionAudio());
@@ -144,34 +132,28 @@ public abstract class EffectBase : MonoBehaviour
 
 	public void		StartActivateAudio()
 	{
-		if(_activationAudioSource == null)
-		{
-			return;
-		}
-
-		AudioClip clip = PickClip(_lowQualityActivateSFX, _mediumQualityActivateSFX, _highQualityActivateSFX);
-
-		if(clip != null)
-		{
-			_activationAudioSource.clip = clip;
-			_activationAudioSource.Play();
-		}
+		PlayClip(_activationAudioSource, _lowQualityActivateSFX, _mediumQualityActivateSFX, _highQualityActivateSFX);
 	}
 
 	public void		StartAmbientAudio()
 	{
-		if(_ambientAudioSource == null)
+		PlayClip(_ambientAudioSource, _lowQualityAmbientSFX, _mediumQualityAmbientSFX, _highQualityAmbientSFX);
+	}
+
+	/// <summary>
+	/// Plays a random clip of this LOD's, when there is a source and a clip.
+	/// </summary>
+	void	PlayClip(AudioSource source, AudioClip[] low, AudioClip[] medium, AudioClip[] high)
+	{
+		AudioClip[] clips = PickForLOD(low, medium, high);
+
+		if(source == null || clips == null || clips.Length == 0)
 		{
 			return;
 		}
 
-		AudioClip clip = PickClip(_lowQualityAmbientSFX, _mediumQualityAmbientSFX, _highQualityAmbientSFX);
-
-		if(clip != null)
-		{
-			_ambientAudioSource.clip = clip;
-			_ambientAudioSource.Play();
-		}
+		source.clip = clips[Random.Range(0, clips.Length)];
+		source.Play();
 	}
 
 	/// <summary>

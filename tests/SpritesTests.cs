@@ -91,7 +91,7 @@ public class SpritesTests : SceneTest
         float x = wave[0].transform.position.x;
         Host.Run(100);
         Assert.Equal(2, Ships().Length);
-        Assert.Equal(x - 100 * 0.015f, wave[0].transform.position.x, 3);
+        Assert.InRange(wave[0].transform.position.x, x - 1.5f - 0.001f, x - 1.5f + 0.001f);
         wave[0].m_SpriteBase.Kill();
         Assert.True(wave[0].m_SpriteBase.m_Available);
         Host.Run(70);
