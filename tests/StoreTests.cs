@@ -4,9 +4,7 @@ using System.Threading;
 using System.Xml;
 using UnityEngine;
 using Xunit;
-#if STORE_JOINED
 using com.amazon.device.iap.cpt;
-#endif
 
 /// <summary>The rules the store and the app state rest on.</summary>
 public class StoreTests : SceneTest
@@ -20,9 +18,6 @@ public class StoreTests : SceneTest
         Assert.Equal(sign, Math.Sign(SharedCode.CompareVersion(a, b)));
     }
 
-#if STORE_JOINED
-    // AddInsOverlay, AmazonIAB2, WebInterface, MusicController and AppGlobal build once LevelManager,
-    // ProjectileManager, Clickable3DObject and SharedCode.GameOptions join; drop this #if then.
     [Fact]
     public void XmlEscapingRoundTripsThroughBothLogs()
     {
@@ -46,10 +41,8 @@ public class StoreTests : SceneTest
         Assert.DoesNotContain("credits", AddInsOverlay.AddInSkus);
         Assert.Equal("adfree", AddInsOverlay.AddInSkus[^1]);
     }
-#endif
 }
 
-#if STORE_JOINED
 /// <summary>The store, billing, the server and the app state, driven as the game would with the server stand-in running.</summary>
 public class StoreFlowTests : SceneTest
 {
@@ -300,4 +293,3 @@ public class StoreFlowTests : SceneTest
         Assert.False(store.m_Button_ClearAddIns.gameObject.activeSelf);
     }
 }
-#endif
