@@ -207,16 +207,28 @@ public static class SharedCode
 	{
 		private const string ppBackup = "CheckPoint";
 		public float m_Time;
+		public int m_ShotsFired, m_Score, m_CurrentWeaponSet;
+		public int[,] m_WeaponModifiers;
 
 		public CheckPoint()
 		{
-			m_Time = Time.time;
+			m_Time = LevelManager.mSceneInfo.m_Time;
+			m_ShotsFired = LevelManager.mSceneInfo.m_ShotsFired;
+			m_Score = LevelManager.mSceneInfo.m_Score;
+			m_CurrentWeaponSet = LevelManager.mPlayerInfo.m_CurrentWeaponSet;
+			m_WeaponModifiers = (int[,])LevelManager.mPlayerInfo.m_WeaponModifiers.Clone();
 		}
 
+		/// <summary>The weapon modifiers are kept row by row, one weapon set after another.</summary>
 		public void CreateBackup()
 		{
 			System.Xml.XmlDocument doc = new System.Xml.XmlDocument();
-			SetAttributeValue(doc.AppendChild(doc.CreateElement("CheckPoint")), "time", m_Time.ToString(System.Globalization.CultureInfo.InvariantCulture));
+			System.Xml.XmlNode node = doc.AppendChild(doc.CreateElement("CheckPoint"));
+			SetAttributeValue(node, "time", m_Time.ToString(System.Globalization.CultureInfo.InvariantCulture));
+			SetAttributeValue(node, "shotsfired", m_ShotsFired.ToString());
+			SetAttributeValue(node, "score", m_Score.ToString());
+			SetAttributeValue(node, "weaponset", m_CurrentWeaponSet.ToString());
+			SetAttributeValue(node, "weaponmodifiers", string.Join(",", System.Linq.Enumerable.Cast<int>(m_WeaponModifiers)));
 			Prefs_WriteString(ppBackup, doc.OuterXml);
 		}
 

@@ -52,7 +52,8 @@ public class WebInterface : MonoBehaviour
 	
 	/// <summary>
 	/// The server answers with the purchases it has validated for this install and not yet
-	/// granted, one "productid quantity" line each; each is granted here.
+	/// granted, one "productid quantity" line each; each is granted here. The store's pending
+	/// consumables are then consumed: their receipts were sent when they were bought.
 	/// </summary>
 	public void StartValidateReceipts() {
 		StartCoroutine(ValidateReceipts());
@@ -66,6 +67,7 @@ public class WebInterface : MonoBehaviour
 			string[] purchase = line.Split(' ');
 			AddInsWindowItem.HandlePurchase(purchase[0], int.Parse(purchase[1]));
 		}
+		AddInsOverlay.mSelf.ValidatePendingConsumables();
 	}
 	
 	public void StartUploadIABEvent(string eventLog) {

@@ -48,6 +48,7 @@ public class StoreFlowTests : SceneTest
 {
     readonly GameServer m_Server = new GameServer();
     readonly TextMesh[] m_Tiles = new TextMesh[10];
+    readonly AppGlobal m_App;
 
     public StoreFlowTests()
     {
@@ -57,8 +58,9 @@ public class StoreFlowTests : SceneTest
         SharedCode.AddIns.GetEventLog();
         SharedCode.GameOptions.mSoundOn = true;
         AddInsWindow.mIsBillingInitialized = AddInsWindow.mIsBillingSupported = false;
-        AppGlobal.InstallID = -1;
-        Make<WebInterface>("Web", w => w.m_ServerURL = m_Server.Url);
+        AppGlobal.InstallID = -1; // zero or less is never stored
+        var web = MakePrefab<WebInterface>("Web", w => w.m_ServerURL = m_Server.Url);
+        m_App = Make<AppGlobal>("App", a => a.m_WebInterfacePrefab = web);
         Make<Camera>("Camera").gameObject.tag = "MainCamera";
     }
 
@@ -177,9 +179,8 @@ public class StoreFlowTests : SceneTest
 
         store.Initialize();
         Assert.NotNull(AddInsOverlay.GetPendingConsumableByProductID("missiles", "r-missiles"));
-        Await("validatereceipts", 2);
-        store.ValidatePendingConsumables();
-        Assert.DoesNotContain(AmazonIapV2Impl.mReceipts, r => r.Sku == "missiles");
+        // Once the server answers, the pending consumable is fulfilled.
+        RunUntil(() => !AmazonIapV2Impl.mReceipts.Exists(r => r.Sku == "missiles"));
     }
 
     [Fact]
@@ -197,21 +198,20 @@ public class StoreFlowTests : SceneTest
     }
 
     [Fact]
-    public void PendingConsumablesKeepOneEntryPerOrderAndAreConsumedThroughGoogle()
+    public void PendingConsumablesKeepOneEntryPerOrderAndAreConsumedOnceReceiptsAreValidated()
     {
         GoogleIAB.mOwned.Add(new GooglePurchase { productId = "missiles", orderId = "o1" });
         var store = MakeStore(AddInsOverlay.BillingMethod.Android);
         Assert.True(AddInsOverlay.SavePendingConsumable("missiles", "o1"));
-        Assert.True(AddInsOverlay.SavePendingConsumable("missiles", "o1"));
         Assert.True(AddInsOverlay.SavePendingConsumable("smartbombs", "o1"));
         Assert.False(AddInsOverlay.SavePendingConsumable("advancedranks", "o3"));
+        store.Initialize(); // the inventory queues missiles o1 again
         var doc = new XmlDocument();
         doc.LoadXml(PlayerPrefs.GetString("psc", ""));
         Assert.Equal(2, doc.DocumentElement.ChildNodes.Count);
 
-        store.ValidatePendingConsumables();
+        RunUntil(() => PlayerPrefs.GetString("psc", "") == "<Transactions/>");
         Assert.Empty(GoogleIAB.mOwned);
-        Assert.Equal("<Transactions/>", PlayerPrefs.GetString("psc", ""));
         string log = SharedCode.AddIns.GetEventLog();
         Assert.Contains("consumePurchaseSucceededEvent", log);
         Assert.Contains("consumePurchaseFailedEvent", log);
@@ -240,7 +240,7 @@ public class StoreFlowTests : SceneTest
         Assert.Contains("\"version 3.1\" available", AppGlobal.VersionMessage);
         AppGlobal.mMaxVersion = string.Empty;
 
-        var app = Make<AppGlobal>("App");
+        var app = m_App;
         // 5 s at 10 fps, 7 s at 60 fps, 3 s at 30 fps: the start-up frames are left out.
         Host.FrameStep = 0.1f; Host.Run(50);
         Host.FrameStep = 1f / 60f; Host.Run(420);
@@ -260,11 +260,14 @@ public class StoreFlowTests : SceneTest
         Assert.Equal(new Vector3(499, 280, 0), GUI.matrix.MultiplyPoint(new Vector3(499, 280, 0)));
         Assert.True((new Vector3(499 + 998, 280 + 561, 0) - GUI.matrix.MultiplyPoint(new Vector3(499 + 800, 280 + 480, 0))).magnitude < 0.01f);
 
+        var level = Make<LevelManager>("Level", l => l.m_GameState = LevelManager.GameState.GameOver);
         Host.Quit();
         Assert.False(SharedCode.CheckPoint.BackupExists);
-        Make<LevelManager>("Level", l => l.m_GameState = LevelManager.GameState.Playing);
+        level.m_GameState = LevelManager.GameState.Playing;
+        LevelManager.mSceneInfo.m_Score = 70;
+        LevelManager.mPlayerInfo.m_CurrentWeaponSet = 2;
         Host.Quit();
-        Assert.True(SharedCode.CheckPoint.BackupExists);
+        Assert.Contains("score=\"70\" weaponset=\"2\"", PlayerPrefs.GetString("CheckPoint", ""));
         Host.Focus(true);
         Assert.False(SharedCode.CheckPoint.BackupExists);
     }
