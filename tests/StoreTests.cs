@@ -265,7 +265,7 @@ public class StoreFlowTests : SceneTest
         Assert.False(SharedCode.CheckPoint.BackupExists);
         level.m_GameState = LevelManager.GameState.Playing;
         LevelManager.mSceneInfo.m_Score = 70;
-        LevelManager.mPlayerInfo.m_CurrentWeaponSet = 2;
+        LevelManager.mPlayerInfo = new LevelManager.PlayerInfo { m_CurrentWeaponSet = 2 };
         Host.Quit();
         Assert.Contains("score=\"70\" weaponset=\"2\"", PlayerPrefs.GetString("CheckPoint", ""));
         Host.Focus(true);
