@@ -19,8 +19,8 @@ public class ProjectileManager : MonoBehaviour
     public int m_TotalProjectiles;
 
     //auto SPAWN
-    public MinMaxF m_SpawnGap;
-    public MinMaxVector3 m_Velocity;
+    public MinMaxF m_SpawnGap = new MinMaxF();
+    public MinMaxVector3 m_Velocity = new MinMaxVector3();
     float m_NextSpawn;
 
     static List<ProjectileManager> mManagers = new List<ProjectileManager>();
@@ -83,7 +83,7 @@ public class ProjectileManager : MonoBehaviour
     {
         foreach (Projectile projectile in m_Projectiles)
             projectile.Kill();
-        m_NextSpawn = LevelManager.mSceneInfo.m_Time + (m_SpawnGap != null ? m_SpawnGap.RandomF : 0f);
+        m_NextSpawn = LevelManager.mSceneInfo.m_Time + m_SpawnGap.RandomF;
     }
 
     void Update()
