@@ -7,18 +7,8 @@ using R = ResourcePathList.ResourceIndex;
 
 /// <summary>Missions and their triggers, the environment a mission builds, its backdrops and the
 /// asteroid bursts, on a scene with a camera looking at the play plane (x -10.27..10.27, y -5.77..5.77).</summary>
-public class MissionsTests : SceneTest
+public class MissionsTests : PlayPlaneTest
 {
-    readonly LevelManager m_Level;
-
-    public MissionsTests()
-    {
-        PauseButton.mGamePaused = false;
-        SpriteBase.mMovementSpeedOffset = 1;
-        MissionSpawnManager.DifficultyMultiplier = 1;
-        Make<CameraHelper>("Camera", c => { c.gameObject.tag = "MainCamera"; c.transform.position = new Vector3(0, 0, -10); });
-        m_Level = Make<LevelManager>("Level");
-    }
 
     static EnemyShip[] Ships() { return Object.FindObjectsOfType<EnemyShip>(); }
     static int Count<T>() where T : Component { return Object.FindObjectsOfType<T>().Length; }
@@ -53,6 +43,16 @@ public class MissionsTests : SceneTest
     }
 
     static void KillAll() { foreach (EnemyShip ship in Ships()) ship.m_SpriteBase.Kill(); }
+
+    /// <summary>The last trigger waits for dead enemies: the mission stays open until they die.</summary>
+    void CompletesOnceAllShipsAreDead()
+    {
+        Host.Run(60);
+        Assert.False(m_Level.IsMissionComplete);
+        KillAll();
+        Host.Run(2);
+        Assert.True(m_Level.IsMissionComplete);
+    }
 
     [Theory]
     [InlineData(M.Mission2, MissionType.HenchmenBattle, 3, 4, 9, 2, 1)]
@@ -101,11 +101,7 @@ public class MissionsTests : SceneTest
         Assert.Equal(5, ships.Length);
         Assert.All(ships, s => Assert.False(CameraHelper.mScreenBounds3D.Contains(s.transform.position)));
         Assert.Contains(ships, s => s.transform.position.x < CameraHelper.mScreenBounds3D.m_Right);
-        Host.Run(60);
-        Assert.False(m_Level.IsMissionComplete);
-        KillAll();
-        Host.Run(2);
-        Assert.True(m_Level.IsMissionComplete);
+        CompletesOnceAllShipsAreDead();
     }
 
     [Fact]
@@ -118,11 +114,7 @@ public class MissionsTests : SceneTest
         ships[0].m_SpriteBase.Kill();
         Host.Frame();
         Assert.Equal(2, Ships().Length);
-        Host.Run(60);
-        Assert.False(m_Level.IsMissionComplete);
-        KillAll();
-        Host.Run(2);
-        Assert.True(m_Level.IsMissionComplete);
+        CompletesOnceAllShipsAreDead();
     }
 
     [Fact]

@@ -36,3 +36,21 @@ public abstract class SceneTest : IDisposable
         return c;
     }
 }
+
+/// <summary>
+/// A scene with a camera looking at the play plane (x -10.27..10.27, y -5.77..5.77) and a level
+/// whose scene time runs, the game's speed and difficulty at their defaults.
+/// </summary>
+public abstract class PlayPlaneTest : SceneTest
+{
+    protected readonly LevelManager m_Level;
+
+    protected PlayPlaneTest()
+    {
+        PauseButton.mGamePaused = false;
+        MissionSpawnManager.DifficultyMultiplier = 1;
+        SpriteBase.mMovementSpeedOffset = 1;
+        Make<CameraHelper>("Camera", c => { c.gameObject.tag = "MainCamera"; c.transform.position = new Vector3(0, 0, -10); });
+        m_Level = Make<LevelManager>("Level");
+    }
+}

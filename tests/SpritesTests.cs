@@ -16,18 +16,11 @@ public class SpriteMessageRecorder : MonoBehaviour
 
 /// <summary>Enemy waves, ships, groups, the player's weapon mounts, lasers and homing shots, on a scene
 /// with a camera looking at the play plane (x -10.27..10.27, y -5.77..5.77).</summary>
-public class SpritesTests : SceneTest
+public class SpritesTests : PlayPlaneTest
 {
-    readonly LevelManager m_Level;
-
     public SpritesTests()
     {
-        PauseButton.mGamePaused = false;
-        MissionSpawnManager.DifficultyMultiplier = 1;
-        SpriteBase.mMovementSpeedOffset = 1;
         LevelManager.mPlayerInfo = new LevelManager.PlayerInfo();
-        Make<CameraHelper>("Camera", c => { c.gameObject.tag = "MainCamera"; c.transform.position = new Vector3(0, 0, -10); });
-        m_Level = Make<LevelManager>("Level");
         var hit = Make<ParticleEmitter>("Hit", e => e.emit = false);
         Make<ParticleSpawnManager>("Particles", p => p.m_Emitters = new[] { hit });
     }
