@@ -167,13 +167,15 @@ namespace UnityEngine
                 go.transform.position += body.velocity * dt;
             }
             var colliders = Colliders();
+            var bounds = colliders.ConvertAll(c => c.bounds);
+            var bodies = colliders.ConvertAll(c => c.attachedRigidbody);
             var touching = new HashSet<(Collider, Collider)>();
             for (int i = 0; i < colliders.Count; i++)
                 for (int j = i + 1; j < colliders.Count; j++)
                 {
                     Collider a = colliders[i], b = colliders[j];
-                    Rigidbody ra = a.attachedRigidbody, rb = b.attachedRigidbody;
-                    if ((ra == null && rb == null) || ra == rb || !a.bounds.Intersects(b.bounds)) continue;
+                    Rigidbody ra = bodies[i], rb = bodies[j];
+                    if ((ra == null && rb == null) || ra == rb || !bounds[i].Intersects(bounds[j])) continue;
                     touching.Add((a, b));
                 }
             mContacts.RemoveWhere(p => !touching.Contains(p));
