@@ -37,7 +37,7 @@ public class DemoScene
         bits._velocityRange = 4; bits._numBits = 6; bits._bitRange = 3; bits._cullingMask = GroundMask;
         SetupEffect(bitsEmitter.GetComponent<EffectTrackerBehaviour>(), new[] { flame }, new[] { flame }, new[] { flame, smoke });
         var tracker = bitsEmitter.GetComponent<EffectTrackerBehaviour>();
-        tracker._emissionDuration = 1; tracker._destroyWhenFinsihed = true;
+        tracker._emissionDuration = 1; tracker._destroyWhenFinsihed = true; tracker._timeOut = 2;
         Transform[] low = { burst.transform }, high = { burst.transform, bits.transform };
 
         var projectile = Host.Prefab("FireballProjectile");

@@ -21,6 +21,7 @@ public class AnimatePosition : MonoBehaviour
 	private void Awake()
 	{
 		this.m_Transform = base.transform;
+		this.SetInitPosition();
 	}
 
 	private void Start()
@@ -31,22 +32,17 @@ public class AnimatePosition : MonoBehaviour
 	public void SetInitPosition()
 	{
 		this.m_InitPosition = this.m_Transform.position;
-		// The far point is m_HoverSpeed times the distance, so it equals the turn distance only
-		// when m_HoverSpeed has length 1.
-		this.m_SwitchPosition = this.m_InitPosition + this.m_HoverSpeed * this.m_HoverDistance;
+		this.m_SwitchPosition = this.m_InitPosition + this.m_HoverSpeed.normalized * this.m_HoverDistance;
 	}
 
 	public void Initialize()
 	{
 		this.m_Forward = true;
 		this.m_Transform.position = this.m_InitPosition;
-		this.m_SwitchPosition = this.m_InitPosition + this.m_HoverSpeed * this.m_HoverDistance;
+		this.m_SwitchPosition = this.m_InitPosition + this.m_HoverSpeed.normalized * this.m_HoverDistance;
 	}
 
-	/// <summary>
-	/// Unity only calls a method named OnEnable, so this is not run by the engine.
-	/// </summary>
-	private void OnEnabled()
+	private void OnEnable()
 	{
 		this.Initialize();
 	}

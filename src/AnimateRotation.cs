@@ -53,8 +53,9 @@ public class AnimateRotation : MonoBehaviour
 	private void OnEnable()
 	{
 		this.m_Transform.localRotation = this.m_DefaultRotation;
-		// When m_Alternate is set, a sign flip persists until a later enable flips or keeps it;
-		// with it clear the inspector speed is restored.
+		// Each enable starts from the inspector speed, which m_Alternate may flip and m_Randomize
+		// may scale.
+		this.m_rotationSpeed = this.m_InitialRotationSpeed;
 		if (this.m_Alternate)
 		{
 			if (UnityEngine.Random.Range(0, 2) == 0)

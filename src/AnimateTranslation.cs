@@ -14,6 +14,7 @@ public class AnimateTranslation : MonoBehaviour
 	private void Awake()
 	{
 		this.m_Transform = base.transform;
+		this.SetInitPosition();
 	}
 
 	private void Start()
@@ -31,11 +32,7 @@ public class AnimateTranslation : MonoBehaviour
 		this.m_Transform.position = this.m_InitPosition;
 	}
 
-	/// <summary>
-	/// Unity only calls OnEnable, so this is not run by the engine; call Initialize to return to
-	/// the start.
-	/// </summary>
-	private void OnEnabled()
+	private void OnEnable()
 	{
 		this.Initialize();
 	}

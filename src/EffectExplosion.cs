@@ -37,13 +37,11 @@ public class EffectExplosion : MonoBehaviour
 				
 	public Vector3 GetShapedVelocity()
 	{
-		// Mathf.Cos and Mathf.Sin take radians, so the 0 to 360 value is used as a radian angle
-		// and wraps many times around the circle.
-		float radAngle = Random.Range(0.0f, 360.0f);
+		float radAngle = Random.Range(0.0f, 360.0f) * Mathf.Deg2Rad;
 					
 		if(_is3D)
 		{
-			float radAngle2 = Random.Range(0.0f, 360.0f);
+			float radAngle2 = Random.Range(0.0f, 360.0f) * Mathf.Deg2Rad;
 			float cos = Mathf.Cos(radAngle);
 							
 			return new Vector3(cos * Mathf.Cos(radAngle2), cos * Mathf.Sin(radAngle2), Mathf.Sin(radAngle)) *

@@ -58,11 +58,11 @@ public class EffectExplosionBits : EffectExplosion
 	/// </summary>
 	public Vector3 GetBitDirection()
 	{
-		float radAngle = Random.Range(0.0f, 360.0f);
+		float radAngle = Random.Range(0.0f, 360.0f) * Mathf.Deg2Rad;
 					
 		if(_is3D)
 		{
-			float radAngle2 = Random.Range(0.0f, 360.0f);
+			float radAngle2 = Random.Range(0.0f, 360.0f) * Mathf.Deg2Rad;
 			float cos = Mathf.Cos(radAngle);
 							
 			return new Vector3(cos * Mathf.Cos(radAngle2), cos * Mathf.Sin(radAngle2), Mathf.Sin(radAngle));

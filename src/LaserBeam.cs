@@ -435,10 +435,10 @@ public class LaserBeam : MonoBehaviour
     					m_LineRenderer.SetPosition(1, hitPosition);
 
                     }else{
-                        m_LineRenderer.SetPosition(1, m_MaxBeamDistance * direction);
+                        m_LineRenderer.SetPosition(1, m_Transform.position + m_MaxBeamDistance * direction);
                     }
 				}else{
-					m_LineRenderer.SetPosition(1, m_MaxBeamDistance * direction);
+					m_LineRenderer.SetPosition(1, m_Transform.position + m_MaxBeamDistance * direction);
 				}
 				
 	            Vector2 aniScale =  m_RendererMaterial.mainTextureScale;

@@ -227,10 +227,7 @@ public partial class MissionSpawnManager : MonoBehaviour {
             {
                 if (spawnTriggers.Count > 0)
                 {
-                    // Random.Range with int arguments excludes the upper bound, so the insert
-                    // index runs from 0 to Count-2. With two items held, the index is always 0,
-                    // and a new item never goes in at the last position.
-                    randomIndex = Random.Range(0, spawnTriggers.Count - 1);
+                    randomIndex = Random.Range(0, spawnTriggers.Count + 1);
                     spawnTriggers.Insert(randomIndex, triggersToSort[i]);
                 }
                 else

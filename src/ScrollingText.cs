@@ -204,7 +204,7 @@ public class ScrollingText : MonoBehaviour
         m_Velocity = velocity;
 
         m_SecondsPerSwitch = secondsPerSwitch;
-        m_LastBounce = Time.time;
+        m_LastBounce = Time.realtimeSinceStartup;
 
         Invoke("SwitchDirectionAndInvoke", m_SecondsPerSwitch);
     }
@@ -243,9 +243,6 @@ public class ScrollingText : MonoBehaviour
     {
         if (m_SecondsPerSwitch > 0.0f)
         {
-            // Compares m_LastBounce against realtimeSinceStartup, but the first value of
-            // m_LastBounce comes from Time.time. These two clocks can differ, which changes when
-            // the first bounce happens.
             if ((m_LastBounce + m_SecondsPerSwitch) < Time.realtimeSinceStartup)
             {
                 SwitchDirection();
@@ -270,13 +267,14 @@ public class ScrollingText : MonoBehaviour
     public void Hide()
     {
         // Resets the label to its idle state: stopped, zero switch period, white material, no
-        // velocity, default scale. This way the next Show starts clean.
+        // velocity or acceleration, default scale. This way the next Show starts clean.
         m_Behavior = Behavior.Stopped;
         m_SecondsPerSwitch = 0.0f;
         SwitchVisibility(false);
 
         m_TextMeshRenderer.sharedMaterial = ScrollingTextManager.GetMaterialForColor(ScrollingTextManager.MaterialColor.White);
         m_Velocity = new Vector2(0.0f, 0.0f);
+        m_Acceleration = new Vector2(0.0f, 0.0f);
         m_LocalTransform.localScale = m_DefaultScale;
         gameObject.SetActive(false);
     }

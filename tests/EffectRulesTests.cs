@@ -49,6 +49,10 @@ public class EffectRulesTests : SceneTest
         Assert.All(burst.particles, p => { Assert.Equal(0, p.velocity.y); Assert.InRange(p.velocity.magnitude, 0.999f, 2.001f); });
         Host.Frame();
         Assert.InRange(burst.particleCount, 10, 19);   // one burst only
+        // Its heading is drawn in degrees.
+        Random.seed = 7; float degrees = Random.Range(0f, 360f);
+        Random.seed = 7; Vector3 v = burst.GetComponent<EffectExplosion>().GetShapedVelocity();
+        Assert.Equal(degrees, (Mathf.Atan2(v.z, v.x) * Mathf.Rad2Deg + 360) % 360, 2);
         Host.Run(30);
         Assert.True(burst == null);
     }
@@ -69,6 +73,9 @@ public class EffectRulesTests : SceneTest
         Assert.NotEmpty(points);
         Assert.All(points, p => { Assert.Equal(0, p.Key.y, 3); Assert.True(p.Key.magnitude <= 3); });
         Assert.True(clone.GetComponent<EffectTrackerBehaviour>()._active);
+        // A bit's elevation is drawn in degrees too.
+        Random.seed = 7; float up = Random.Range(0f, 360f);
+        Random.seed = 7; Assert.Equal(Mathf.Sin(up * Mathf.Deg2Rad), clone.GetComponent<EffectExplosionBits>().GetBitDirection().z, 3);
     }
 
     [Fact]

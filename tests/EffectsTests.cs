@@ -88,6 +88,8 @@ public class EffectsTests : SceneTest
         Assert.False(rain._active);
         Assert.Empty(Particles(rain));
         Assert.Empty(Object.FindObjectsOfType<EffectImpactInstantiator>());
+        Host.Run(120);   // each impact goes once its bits are done
+        Assert.Empty(Object.FindObjectsOfType<EffectExplosion>());
     }
 
     [Fact]

@@ -20,11 +20,11 @@ public class HudTests : SceneTest
     static void Click(float x, float y) { Host.MouseDown(x, y); Host.Frame(); Host.MouseUp(x, y); Host.Frame(); }
 
     [Fact]
-    public void AnimationsHoverMoveTranslateBlinkAndCount()
+    public void AnimationsHoverMoveTranslateSpinBlinkAndCount()
     {
         var hover = Make<AnimateHover>("Hover", h => { h.m_HoverDistance = 1; h.m_HoverSpeed = 2; });
-        var move = Make<AnimatePosition>("Move", p => { p.m_HoverDistance = 0.5f; p.m_HoverSpeed = new Vector3(1, 0, 0); });
-        var slide = Make<AnimateTranslation>("Slide", t => t.m_Velocity = new Vector3(0, 0, 3));
+        var move = Make<AnimatePosition>("Move", p => { p.m_HoverDistance = 0.5f; p.m_HoverSpeed = new Vector3(2, 0, 0); p.transform.position = new Vector3(0, 2, 0); });
+        var slide = Make<AnimateTranslation>("Slide", t => { t.m_Velocity = new Vector3(0, 0, 3); t.transform.position = new Vector3(1, 0, 0); });
         MeshRenderer child = null;
         var blink = Make<AnimateVisibility>("Blink", v => { v.m_VisibleDuration = 0.5f; v.m_HiddenDuration = 0.25f; child = Make<MeshRenderer>("Child", null, v.transform); });
         var number = Make<AnimateNumber>("Number");
@@ -33,13 +33,14 @@ public class HudTests : SceneTest
         number.OnAnimationComplete += s => completed++;
         number.Initialize(5, 10, 0.1f);
         number.StartAnimation(25);
-        float top = 0, bottom = 1;
+        float top = 0, bottom = 1, far = 0;
         bool snappedOut = false, snappedBack = false;
         for (int frame = 1; frame <= 70; frame++)
         {
             Host.Frame();
             top = Math.Max(top, hover.transform.position.y);
             if (frame > 31) bottom = Math.Min(bottom, hover.transform.position.y);
+            far = Math.Max(far, move.transform.position.x);
             snappedOut |= move.transform.position.x == 0.5f;
             snappedBack |= snappedOut && move.transform.position.x == 0f;
             if (shown.Count == 0 || shown[^1] != number.m_TextMesh.text) shown.Add(number.m_TextMesh.text);
@@ -51,8 +52,21 @@ public class HudTests : SceneTest
         Assert.InRange(top, 1f, 1.04f);
         Assert.InRange(bottom, -0.04f, 0.001f);
         Assert.True(snappedOut && snappedBack);
+        Assert.Equal(0.5f, far);   // turns at the hover distance, whatever the speed
         Assert.Equal(new[] { "5", "15", "25", "30" }, shown);
         Assert.Equal(1, completed);
+        // Enabled again, each mover is back at its start.
+        foreach (var mover in new Component[] { move, slide }) { mover.gameObject.SetActive(false); mover.gameObject.SetActive(true); }
+        Assert.Equal(new Vector3(0, 2, 0), move.transform.position);
+        Assert.Equal(new Vector3(1, 0, 0), slide.transform.position);
+
+        // Each enable spins at the inspector speed, flipped or not: a flip does not stick.
+        UnityEngine.Random.seed = 1;
+        var spin = Make<AnimateRotation>("Spin", a => { a.m_rotationSpeed = new Vector3(0, 0, 90); a.m_Alternate = true; });
+        var speeds = new List<float>();
+        for (int i = 0; i < 20; i++) { spin.gameObject.SetActive(false); spin.gameObject.SetActive(true); speeds.Add(spin.m_rotationSpeed.z); }
+        Assert.All(speeds, z => Assert.Equal(90, Math.Abs(z)));
+        Assert.Contains("-+", string.Concat(speeds.ConvertAll(z => z > 0 ? "+" : "-")));
     }
 
     /// <summary>Grows or shrinks once and stays, turns back at each end, or starts again from min.</summary>
@@ -126,7 +140,10 @@ public class HudTests : SceneTest
         bouncing.Hide();
         Assert.False(bouncing.gameObject.activeSelf || r(bouncing).enabled || bouncing.IsActive);
         Assert.Equal(Vector3.one, bouncing.transform.localScale);
+        scroll.Show();
+        scroll.ShowFlashingStatic("Again", Vector3.zero, 0.25f);   // reused: the scroll's acceleration is gone
         Host.Run(60);
+        Assert.Equal(Vector3.zero, scroll.transform.position);
         Assert.False(timed.gameObject.activeSelf || timed.IsActive);
         Assert.True(flashing.IsActive);
     }

@@ -54,15 +54,17 @@ public class MissionsTests : PlayPlaneTest
         Assert.True(m_Level.IsMissionComplete);
     }
 
+    /// <summary>A henchmen mission's time follows the trigger its shuffle puts after the first
+    /// checkpoint: 3 s for the crate dropper, 4 s for the fighters around the screen.</summary>
     [Theory]
-    [InlineData(M.Mission2, MissionType.HenchmenBattle, 3, 4, 9, 2, 1)]
-    [InlineData(M.Mission3, MissionType.Sequence, 0, 0, 0, 1, 0)]
-    [InlineData(M.Mission30, MissionType.BossBattle, 120, 120, 0, 0, 0)]
-    public void MissionSetUpItsFiguresAndTheManagersItsTypeNeeds(M mission, MissionType type, float time, float authoredTime, int enemies, int managers, int groupManagers)
+    [InlineData(M.Mission2, MissionType.HenchmenBattle, new float[] { 3, 4 }, 4, 9, 2, 1)]
+    [InlineData(M.Mission3, MissionType.Sequence, new float[] { 0 }, 0, 0, 1, 0)]
+    [InlineData(M.Mission30, MissionType.BossBattle, new float[] { 120 }, 120, 0, 0, 0)]
+    public void MissionSetUpItsFiguresAndTheManagersItsTypeNeeds(M mission, MissionType type, float[] times, float authoredTime, int enemies, int managers, int groupManagers)
     {
         var spawner = Mission(mission);
         Assert.Equal(type, MissionSpawnManager.mCurrentMissionType);
-        Assert.Equal(time, spawner.m_TimeRequirement);
+        Assert.Contains(spawner.m_TimeRequirement, times);
         Assert.Equal(authoredTime, MissionSpawnManager.GetMinimumMissionDuration(mission));
         Assert.Equal(enemies, spawner.m_TotalEnemies);
         Assert.Equal(enemies, MissionSpawnManager.GetTotalEnemies(mission));
@@ -73,30 +75,24 @@ public class MissionsTests : PlayPlaneTest
     }
 
     [Fact]
-    public void HenchmenTriggersRunInTheirShuffledOrderUntilTheMissionCompletes()
+    public void HenchmenTriggersRunBlockByBlockUntilTheMissionCompletes()
     {
-        Random.seed = 3;
+        Random.seed = 3;   // where the fighters around the screen come from
         var spawner = Mission(M.Mission2);
-        // Shuffled: ship group (2 s), 3 fighters (1 s, 0.5 s apart), wait (checkpoint), crate
-        // dropper (2 s), 4 fighters around the screen (1 s), wait (checkpoint).
-        Host.Run(110);
+        // Each block in either order, then its checkpoint: a ship group of two (2 s) and 3
+        // fighters (1 s, 0.5 s apart); then a crate dropper (2 s) and 4 fighters around the screen.
+        Host.Run(55);
         Assert.Empty(Ships());
-        Host.Run(15);
-        Assert.Equal(2, Ships().Length);
-        Host.Run(60);
-        Assert.Equal(3, Ships().Length);
-        Host.Run(60);
+        Host.Run(250);
         Assert.Equal(5, Ships().Length);
         Host.Run(60);
         Assert.False(spawner.m_CheckpointTriggered);
         KillAll();
         Host.Frame();
         Assert.True(spawner.m_CheckpointTriggered);
-        Host.Run(110);
+        Host.Run(55);
         Assert.Empty(Ships());
-        Host.Run(15);
-        Assert.Single(Ships());
-        Host.Run(180);
+        Host.Run(250);
         EnemyShip[] ships = Ships();
         Assert.Equal(5, ships.Length);
         Assert.All(ships, s => Assert.False(CameraHelper.mScreenBounds3D.Contains(s.transform.position)));
@@ -149,9 +145,19 @@ public class MissionsTests : PlayPlaneTest
         Assert.Equal(0, Call("GetTotalEnemies", M.Mission30, new[] { five }));
 
         SpawnTrigger a = T(TriggerType.Units, 1), b = T(TriggerType.Units, 2), check = T(TriggerType.waitForDeadEnemies, checkpoint: true);
-        var args = new object[] { new[] { a, b, check, group, five } };
-        Call("SortSpanTriggers", args);
-        Assert.Equal(new[] { b, a, check }, (SpawnTrigger[])args[0]);
+        // A block's triggers come out in either order before its checkpoint.
+        Random.seed = 3;
+        var orders = new System.Collections.Generic.HashSet<SpawnTrigger>();
+        for (int i = 0; i < 20; i++)
+        {
+            var args = new object[] { new[] { a, b, check, group, five } };
+            Call("SortSpanTriggers", args);
+            var sorted = (SpawnTrigger[])args[0];
+            Assert.Equal(new[] { a, b }, sorted.Take(2).OrderBy(t => t.m_UnitsToSpawn));
+            Assert.Equal(new[] { check }, sorted.Skip(2));
+            orders.Add(sorted[0]);
+        }
+        Assert.Equal(2, orders.Count);
     }
 
     static PatternSpawnManager[] Patterns() { return Enumerable.Range(0, 7).Select(i => MakePrefab<PatternSpawnManager>("Pattern" + i)).ToArray(); }

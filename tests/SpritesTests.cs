@@ -201,7 +201,7 @@ public class SpritesTests : PlayPlaneTest
     {
         var prefab = MakePrefab<EnemyShipGroup>("Group", g => g.m_Direction = new Vector3(-0.05f, 0, 0));
         for (int i = 0; i < 2; i++)
-            MakePrefab<EnemyShip>("Ship" + i, s => { s.transform.localPosition = new Vector3(i, i, 3); s.gameObject.AddComponent<MeshRenderer>(); }, prefab.transform);
+            MakePrefab<EnemyShip>("Ship" + i, s => { s.transform.localPosition = new Vector3(i, i, 3); s.gameObject.AddComponent<MeshRenderer>(); s.gameObject.AddComponent<SpriteMessageRecorder>(); }, prefab.transform);
         var manager = Make<EnemyShipGroupManager>("Groups", m => { m.m_EnemyShipGroupPrefab = prefab; m.m_TotalEnemies = 2; m.transform.position = new Vector3(8, 1, 0); });
         Host.Frame();
         manager.ManualSpawn();
@@ -209,6 +209,7 @@ public class SpritesTests : PlayPlaneTest
         EnemyShip[] ships = first.GetComponentsInChildren<EnemyShip>();
         Near(new Vector3(8, 1, 0), ships[0].transform.position);
         Near(new Vector3(9, 2, 0), ships[1].transform.position);
+        Assert.All(ships, s => Assert.Equal(new[] { "OnSpawn" }, s.GetComponent<SpriteMessageRecorder>().m_Heard));
         Host.Frame();
         Near(new Vector3(8.95f, 2, 0), ships[1].transform.position);
         manager.ManualSpawn();
@@ -284,6 +285,7 @@ public class SpritesTests : PlayPlaneTest
     public void LaserBeamDamagesWhatItHitsOncePerGapDetonatesItAndDrawsToItsRange()
     {
         SpriteBase target = Sprite("Target", "Enemy", Vector3.zero, s => s.m_Points = 10);
+        SpriteBase offscreen = Sprite("Offscreen", "Enemy", new Vector3(50, 0, 0));   // hit once the target is gone, never a valid target
         LaserBeam beam = Beam("Beam", new Vector3(-5, 0, 0), Vector3.right, "Enemy");
         beam.m_ApplyPoints = true;
         var line = beam.GetComponent<LineRenderer>();
@@ -297,6 +299,9 @@ public class SpritesTests : PlayPlaneTest
         Assert.False(target.gameObject.activeSelf);
         Assert.Equal(10, LevelManager.mSceneInfo.m_Score);
         Host.Frame();
+        Near(new Vector3(95, 0, 0), line.GetPosition(1));
+        Object.Destroy(offscreen);   // a hit that is no sprite at all
+        Host.Run(2);
         Near(new Vector3(95, 0, 0), line.GetPosition(1));
         PauseButton.mGamePaused = true;
         Host.Run(60);

@@ -176,6 +176,9 @@ public class StoreFlowTests : SceneTest
         Assert.Contains("\"sku\":\"advancedranks\"", m_Server.Received("iaptrans")[0]["receipt"]);
         Assert.Contains("advancedranks", PlayerPrefs.GetString("translog", ""));
         Assert.Equal(0, SharedCode.AddIns.GetPurchasedAddins(AddInsWindow.AddInType.advancedranks));
+        AmazonIAB2.purchaseProduct("adfree");   // unpaid: its receipt goes to the server all the same
+        RunUntil(() => !validating.gameObject.activeSelf);
+        Assert.Contains("\"sku\":\"adfree\"", m_Server.Received("iaptrans")[1]["receipt"]);
 
         store.Initialize();
         Assert.NotNull(AddInsOverlay.GetPendingConsumableByProductID("missiles", "r-missiles"));

@@ -1,6 +1,7 @@
 // Stand-in for the Amazon In-App Purchasing plugin (namespace com.amazon.device.iap.cpt); not
 // Amazon's code. It answers each request at once and unpaid: a purchase fails unless a test has
-// put its SKU in mPaidSkus, and the user owns only the receipts in mReceipts.
+// put its SKU in mPaidSkus, and the user owns only the receipts in mReceipts. Every purchase
+// response carries a receipt for its SKU; only a paid one has a receipt ID.
 using System.Collections.Generic;
 
 namespace com.amazon.device.iap.cpt
@@ -60,11 +61,11 @@ namespace com.amazon.device.iap.cpt
 
 		public RequestOutput Purchase(SkuInput input)
 		{
-			var response = new PurchaseResponse { Status = "FAILED" };
+			var response = new PurchaseResponse { Status = "FAILED", PurchaseReceipt = new PurchaseReceipt { Sku = input.Sku } };
 			if (mPaidSkus.Contains(input.Sku))
 			{
 				response.Status = "SUCCESSFUL";
-				response.PurchaseReceipt = new PurchaseReceipt { Sku = input.Sku, ReceiptId = "receipt-" + (m_Requests + 1) };
+				response.PurchaseReceipt.ReceiptId = "receipt-" + (m_Requests + 1);
 				mReceipts.Add(response.PurchaseReceipt);
 			}
 			m_Purchase?.Invoke(response);
