@@ -63,10 +63,6 @@ public class AnimateRotation : MonoBehaviour
 				this.m_rotationSpeed = -this.m_InitialRotationSpeed;
 			}
 		}
-		else
-		{
-			this.m_rotationSpeed = this.m_InitialRotationSpeed;
-		}
 		if (this.m_Randomize)
 		{
 			// Each axis gets a random value between minus and plus its current speed, so a zero
