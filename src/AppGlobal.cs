@@ -91,6 +91,7 @@ public class AppGlobal : MonoBehaviour
 	private void Awake()
 	{
 		AppGlobal.mSelf = this;
+		this.m_TimeSceneStarted = Time.time;
 		if (WebInterface.mSelf == null && this.m_WebInterfacePrefab != null)
 		{
 			UnityEngine.Object.Instantiate<WebInterface>(this.m_WebInterfacePrefab);

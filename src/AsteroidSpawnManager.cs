@@ -78,6 +78,7 @@ public class AsteroidSpawnManager : MonoBehaviour
 	public void ResetAll()
 	{
 		this.m_NextBurst = 0f;
+		base.CancelInvoke();
 		this.m_Asteroids.ResetAll();
 	}
 }

@@ -27,13 +27,24 @@ public abstract class EffectBase : MonoBehaviour
 	public bool						_active;
 
 	protected List<ParticleEmitter>	_currentEmitters = new List<ParticleEmitter>();
+	private bool					_lodInterest;
 
 	/// <summary>
-	/// A LOD change sets the effect up again; the registration is removed when disabled.
+	/// A LOD change sets the effect up again; the registration is removed when disabled and made
+	/// again when enabled.
 	/// </summary>
 	protected void	RegisterLODInterest()
 	{
 		EventManager.Instance.RegisterCallback(EventManager.EventID.LOD_SETTING_CHANGED, HandleLODChange);
+		_lodInterest = true;
+	}
+
+	void	OnEnable()
+	{
+		if(_lodInterest && EventManager.Instance != null)
+		{
+			EventManager.Instance.RegisterCallback(EventManager.EventID.LOD_SETTING_CHANGED, HandleLODChange);
+		}
 	}
 
 	void	HandleLODChange(EventManager.EventID eventID)
@@ -46,6 +57,8 @@ public abstract class EffectBase : MonoBehaviour
 
 	void	OnDisable()
 	{
+		// Its coroutines stop with it, so an effect enabled again starts afresh.
+		_active = false;
 		if(Application.isPlaying && EventManager.Instance != null)
 		{
 			EventManager.Instance.UnregisterCallback(EventManager.EventID.LOD_SETTING_CHANGED, HandleLODChange);

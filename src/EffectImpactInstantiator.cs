@@ -97,9 +97,10 @@ public class EffectImpactInstantiator : MonoBehaviour
 				
 	void	OnCollisionEnter(Collision info)
 	{
-		// Null means a forced timeout; real collisions on layers outside _cullingMask are ignored.
-		if(info != null &&
-			(_cullingMask.value & 1 << info.gameObject.layer) == 0)
+		// Null means a forced timeout; real collisions on layers outside _cullingMask are ignored,
+		// and so is all after the first impact.
+		if(_impacted || (info != null &&
+			(_cullingMask.value & 1 << info.gameObject.layer) == 0))
 		{
 			return;
 		}
@@ -185,8 +186,11 @@ public class EffectImpactInstantiator : MonoBehaviour
 			
 	void	PlayAmbientAudio()
 	{
-		// This has no null check, unlike the other audio sources, so Init requires
-		// _ambientAudioSource to be assigned.
+		if(_ambientAudioSource == null)
+		{
+			return;
+		}
+
 		_ambientAudioSource.loop = true;
 		
 		switch(_effectLOD)
@@ -273,6 +277,12 @@ public class EffectImpactInstantiator : MonoBehaviour
 	{
 		StopActivateAudio();
 		StopAmbientAudio();
+
+		if(_impactAudioSource == null)
+		{
+			Destroy(gameObject);
+			yield break;
+		}
 					
 		switch(_effectLOD)
 		{

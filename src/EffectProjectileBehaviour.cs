@@ -22,9 +22,9 @@ public class EffectProjectileBehaviour : MonoBehaviour
 	public Vector3				_effectDirection;
 	public Effect.EFFECT_LOD	_effectLODSetting = Effect.EFFECT_LOD.HIGH;
 	
-	void	Start()
+	void	OnEnable()
 	{
-		// The registration is removed in OnDisable, but only while playing.
+		// Made on each enable; OnDisable removes it, but only while playing.
 		EventManager.Instance.RegisterCallback(EventManager.EventID.LOD_SETTING_CHANGED, HandleLODChange);
 		Init();
 	}

@@ -101,6 +101,9 @@ public class EffectRainBehaviour : EffectBase
     //Keep track of the center of our effect
     private Vector3 _position;
 
+    //Counts the rains started; only the latest one stops the effect when it ends
+    private int _lastRain;
+
     /// <summary>
     /// The time that lapses before the rain visuals begin to play
     /// </summary>
@@ -178,7 +181,7 @@ public class EffectRainBehaviour : EffectBase
         _position = position;
 
         // Each call starts its own coroutine; calling again while one runs gives two overlapping
-        // rains.
+        // rains, and StopEffect ends them all.
         StartCoroutine(ActionEffect());
         StartAudioEffects();
     }
@@ -197,6 +200,9 @@ public class EffectRainBehaviour : EffectBase
     /// </summary>
     private IEnumerator ActionEffect()
     {
+        _active = true;
+        int rain = ++_lastRain;
+
         //Hold the position where we start the effect so that we know where to emit our emitters;
         Vector3 dropPos = _position;
 
@@ -205,7 +211,7 @@ public class EffectRainBehaviour : EffectBase
 
         // The whole loop runs for _effectDuration + _impactEffectDelay, so impacts keep landing
         // after streaks stop; e.g. 5 s duration and 1 s delay give 6 s of impacts and 5 s of
-        // streaks.
+        // streaks. StopEffect ends it at once.
         float startTime                 = Time.time;
         float startFrequencyTime        = Time.time;
         // Impact checks start _impactEffectDelay seconds after this point, but the visuals delay
@@ -226,7 +232,7 @@ public class EffectRainBehaviour : EffectBase
         yield return new WaitForSeconds(_visualsDelay);
 
         //Player FX for remaining time
-        while (Time.time - startTime < _effectDuration + _impactEffectDelay)
+        while (_active && Time.time - startTime < _effectDuration + _impactEffectDelay)
         {
             //Have to separate by different emitter type for culling
             if (Time.time - startTime < _effectDuration)
@@ -346,8 +352,11 @@ public class EffectRainBehaviour : EffectBase
             yield return null;
         }
 
-        //Done with effect so stop it
-        StopEffect();
+        //Done with effect so stop it, unless a later rain is still falling
+        if (rain == _lastRain)
+        {
+            StopEffect();
+        }
     }
 
 }

@@ -102,6 +102,17 @@ public class EffectTester : MonoBehaviour
     }
 
     /// <summary>
+    /// The event manager may outlive the tester, so the callback goes with it
+    /// </summary>
+    void OnDestroy()
+    {
+        if (EventManager.Instance != null)
+        {
+            EventManager.Instance.UnregisterCallback(EventManager.EventID.LOD_SETTING_CHANGED, HandleLODChange);
+        }
+    }
+
+    /// <summary>
     /// LOD settings have changed so update out text display
     /// </summary>
     /// <param name="eventID">LOD settings changed</param>

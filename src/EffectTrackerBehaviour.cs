@@ -9,9 +9,9 @@ using UnityEngine;
 public class EffectTrackerBehaviour : EffectBase
 {
     /// <summary>
-    /// The emitters we'll spawn as mesh particle emitters for this effect
+    /// The emitters we'll spawn as mesh particle emitters for this effect; empty until Start
     /// </summary>
-    private List<Effect.Info> _effectInfos;
+    private List<Effect.Info> _effectInfos = new List<Effect.Info>();
    
     /// <summary>
     /// The duration in which the emitters are active at each emisison point
@@ -201,9 +201,8 @@ public class EffectTrackerBehaviour : EffectBase
        
         if(_destroyWhenFinsihed)
         {
-            // The result includes this object's own Transform, so each entry, root too, needs a
-            // ParticleAnimator or GetComponent returns null.
-            var particleControllers = transform.GetComponentsInChildren<Transform>();
+            // Every ParticleAnimator below this object, its own included; the rest goes with it.
+            var particleControllers = transform.GetComponentsInChildren<ParticleAnimator>();
 
             // Runs backwards while unparenting so the children are cut loose from this object
             // before it is destroyed.
@@ -211,8 +210,8 @@ public class EffectTrackerBehaviour : EffectBase
             {
                 // Autodestruct lets the detached particles finish and clean themselves up after
                 // the owner is gone.
-                particleControllers[i].GetComponent<ParticleAnimator>().autodestruct = true;
-                particleControllers[i].parent = null;
+                particleControllers[i].autodestruct = true;
+                particleControllers[i].transform.parent = null;
             }
 
             Destroy(gameObject);

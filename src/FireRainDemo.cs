@@ -7,9 +7,10 @@ public class FireRainDemo : MonoBehaviour
 {
     private EffectRainBehaviour _effectBehaviour;
 
-    private void Start()
+    private void OnEnable()
     {
-        // Needs EventManager.Instance set already, which its Awake does before any Start.
+        // Needs EventManager.Instance set already; the tester instantiates this demo after the
+        // scene's Awake calls. Made again on each enable, as OnDisable removes it.
         EventManager.Instance.RegisterCallback(EventManager.EventID.MOUSE_DOWN, HandleMouseDownCallback);
     }
     

@@ -29,9 +29,9 @@ public class FireWallDemo : MonoBehaviour
     /// <summary>
     /// Register callbacks for MOUSE_DOWN and MOUSE_UP event
     /// </summary>
-    void Start()
+    void OnEnable()
     {
-        // Looked up once; a missing EffectTrackerBehaviour throws on the first click.
+        // Looked up on each enable; a missing EffectTrackerBehaviour throws on the first click.
         _effectBehaviour = GetComponent<EffectTrackerBehaviour>();
         EventManager.Instance.RegisterCallback(EventManager.EventID.MOUSE_DOWN, HandleMouseDownCallback);
         EventManager.Instance.RegisterCallback(EventManager.EventID.MOUSE_UP, HandleMouseUpCallback);
@@ -106,6 +106,8 @@ public class FireWallDemo : MonoBehaviour
     /// </summary>
     void OnDisable()
     {
+        // The monitor loop stops with the object, so a drag held now ends here.
+        _tracking = false;
         if (Application.isPlaying)
         {
             EventManager.Instance.UnregisterCallback(EventManager.EventID.MOUSE_DOWN, HandleMouseDownCallback);

@@ -11,7 +11,7 @@ public class FireballDemo : MonoBehaviour
     /// <summary>
     /// Register mouse down and mouse up callbacks
     /// </summary>
-    private void Start()
+    private void OnEnable()
     {
         EventManager.Instance.RegisterCallback(EventManager.EventID.MOUSE_DOWN, HandleMouseDownCallback);
         EventManager.Instance.RegisterCallback(EventManager.EventID.MOUSE_UP, HandleMouseUpCallback);

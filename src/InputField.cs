@@ -138,7 +138,10 @@ public class InputField : MonoBehaviour
     void SendComplete(string text)
     {
         UpdateValue(text);
-        InputComplete(this, ApplyPassword(m_Value));
+        if (null != InputComplete)
+        {
+            InputComplete(this, ApplyPassword(m_Value));
+        }
     }
 
     string ApplyPassword(string value)

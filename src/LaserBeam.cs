@@ -121,9 +121,9 @@ public class LaserBeam : MonoBehaviour
 	}
 	//--------------------------------
 
-    void Destroy()
+    void OnDestroy()
     {
-        mLaserBeams.Clear();
+        mLaserBeams.Remove(this);
     }
 			
 	//-------------------------------

@@ -145,8 +145,6 @@ public class ScrollingText : MonoBehaviour
         m_lifeTimeInSeconds = lifeTimeInSeconds;
         m_TextMeshRenderer.sharedMaterial = ScrollingTextManager.GetMaterialForColor(color);
 
-        // If an earlier Hide invoke is still pending from another Show call, it can end this
-        // message early.
         Invoke("Hide", lifeTimeInSeconds);
     }
 
@@ -266,8 +264,10 @@ public class ScrollingText : MonoBehaviour
 
     public void Hide()
     {
-        // Resets the label to its idle state: stopped, zero switch period, white material, no
-        // velocity or acceleration, default scale. This way the next Show starts clean.
+        // Resets the label to its idle state: no pending invokes, stopped, zero switch period,
+        // white material, no velocity or acceleration, default scale. This way the next Show
+        // starts clean.
+        CancelInvoke();
         m_Behavior = Behavior.Stopped;
         m_SecondsPerSwitch = 0.0f;
         SwitchVisibility(false);

@@ -123,8 +123,7 @@ public class EffectRulesTests : SceneTest
         Assert.True(timeless._active);
 
         var finished = Tracker();
-        finished._destroyWhenFinsihed = true;
-        finished.gameObject.AddComponent<ParticleAnimator>();
+        finished._destroyWhenFinsihed = true;   // no animator of its own
         finished.AddEmissionPoint(Vector3.zero, 0.2f);
         var emitter = finished.GetComponentsInChildren<ParticleEmitter>().Single();
         Host.Run(20);
@@ -132,6 +131,12 @@ public class EffectRulesTests : SceneTest
         Assert.True(emitter.GetComponent<ParticleAnimator>().autodestruct);
         Host.Run(40);
         Assert.True(emitter == null);   // once its last particle died
+
+        var flame = Emitter("Flame", 30, 0.5f);
+        var early = Make<EffectTrackerBehaviour>("Early", t => t._highLODEmitters = new[] { flame });
+        early.AddEmissionPoint(Vector3.zero, 0.5f);   // before its Start
+        Host.Run(10);
+        Assert.NotEqual(0, early.GetComponentsInChildren<ParticleEmitter>().Single().particleCount);
     }
 
     [Fact]
@@ -148,6 +153,7 @@ public class EffectRulesTests : SceneTest
 
         var stuck = ImpactInstantiatorFalling(new Vector3(0, 20, 0), 0.5f, burst);
         stuck.GetComponent<Rigidbody>().useGravity = false;
+        stuck._impactAudioSource = null;
         Host.Run(40);
         Assert.True(stuck == null);
         Assert.Contains(Object.FindObjectsOfType<EffectExplosion>(), e => e.transform.position.y > 19);

@@ -67,6 +67,9 @@ public class EffectsTests : SceneTest
     {
         var rain = Live<EffectRainBehaviour>();
         rain.transform.position = new Vector3(5, 1, 0);   // away from the origin
+        Host.Frame();
+        rain.gameObject.SetActive(false);
+        rain.gameObject.SetActive(true);
         Host.MouseDown(300, 150);
         Host.Frame();
         Vector3 centre = Flat(InputManager.s_hitInfo.point);
@@ -90,6 +93,13 @@ public class EffectsTests : SceneTest
         Assert.Empty(Object.FindObjectsOfType<EffectImpactInstantiator>());
         Host.Run(120);   // each impact goes once its bits are done
         Assert.Empty(Object.FindObjectsOfType<EffectExplosion>());
+
+        rain.StartEffect(centre);
+        Host.Run(10);
+        rain.StopEffect();
+        Host.Run(70);   // the last streaks die; no new ones fall
+        Assert.Empty(Particles(rain));
+        Assert.False(rain._active);
     }
 
     [Fact]
@@ -117,6 +127,20 @@ public class EffectsTests : SceneTest
         Assert.True(left > 0);
         Assert.Empty(points);
         Assert.False(wall._active);
+
+        Host.MouseDown(350, 150);
+        Host.Frame();
+        int before = points.Count;
+        wall.gameObject.SetActive(false);   // dropped mid-drag, the release unheard
+        Host.MouseUp(350, 150);
+        Host.Frame();
+        wall.gameObject.SetActive(true);
+        Host.MouseDown(350, 150);
+        Host.Frame();
+        Assert.True(points.Count > before);
+        Assert.True(wall._active);
+        Host.Run(160);
+        Assert.Empty(points);
     }
 
     [Fact]
@@ -124,6 +148,8 @@ public class EffectsTests : SceneTest
     {
         Pick(KeyCode.Alpha3);
         var fireball = Live<EffectProjectileBehaviour>();
+        fireball.gameObject.SetActive(false);
+        fireball.gameObject.SetActive(true);
         Host.MouseDown(150, 200);
         Host.Frame();
         Vector3 aim = Flat(InputManager.s_hitInfo.point - fireball.transform.position).normalized;
@@ -159,6 +185,8 @@ public class EffectsTests : SceneTest
         Pick(KeyCode.Alpha4);
         var thrower = Live<EffectProjectedBehaviour>();
         m_Scene.Tester.enabled = false;   // the camera holds still, so the aim does
+        thrower.gameObject.SetActive(false);
+        thrower.gameObject.SetActive(true);
         Host.MouseDown(700, 200);
         Host.Run(90);   // turned to the pointer before the oldest live particle left
         Vector3 aim = (InputManager.s_hitInfo.point - thrower.transform.position).normalized;
@@ -190,8 +218,11 @@ public class EffectsTests : SceneTest
         Assert.Equal(Effect.EFFECT_LOD.LOW, thrower._effectLODSetting);
         Assert.Single(thrower.GetComponentsInChildren<ParticleEmitter>());
         Pick(KeyCode.Alpha2);
+        var wall = Live<EffectTrackerBehaviour>();
+        wall.gameObject.SetActive(false);   // enabled again, it still follows the LOD
+        wall.gameObject.SetActive(true);
         Host.KeyDown(KeyCode.M);
         Host.Run(2);
-        Assert.Equal(2, Live<EffectTrackerBehaviour>().GetComponentsInChildren<ParticleEmitter>().Length);
+        Assert.Equal(2, wall.GetComponentsInChildren<ParticleEmitter>().Length);
     }
 }

@@ -146,6 +146,11 @@ public class HudTests : SceneTest
         Assert.Equal(Vector3.zero, scroll.transform.position);
         Assert.False(timed.gameObject.activeSelf || timed.IsActive);
         Assert.True(flashing.IsActive);
+        flashing.Hide();   // its next blink is still due
+        flashing.Show();
+        flashing.ShowScrolling("Next", Vector3.zero, Vector2.zero, 1f);
+        Host.Run(30);
+        Assert.True(flashing.IsActive);
     }
 
     [Fact]
@@ -307,6 +312,14 @@ public class HudTests : SceneTest
         Host.Frame();
         Assert.Equal(new[] { "ac", "abcdefghij" }, completed);
         Assert.Equal("abcdefghij", field.m_Value);
+
+        // With no listener, Enter still closes the field.
+        Application.isEditor = true;
+        var lone = Make<InputField>("Lone", f => Make<FlashingTextCursor3D>("Cursor", null, f.transform));
+        lone.Show(ref target);
+        Host.Type("x\n");
+        Host.Frame();
+        Assert.False(lone.m_FlashingCursor.enabled);
     }
 
     /// <summary>Ignored characters and those past the maximum are dropped; a password shows and sends asterisks.</summary>
