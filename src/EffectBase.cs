@@ -43,7 +43,7 @@ public abstract class EffectBase : MonoBehaviour
 	{
 		if(_lodInterest && EventManager.Instance != null)
 		{
-			EventManager.Instance.RegisterCallback(EventManager.EventID.LOD_SETTING_CHANGED, HandleLODChange);
+			RegisterLODInterest();
 		}
 	}
 
