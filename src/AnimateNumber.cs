@@ -57,9 +57,9 @@ public class AnimateNumber : MonoBehaviour
 		{
 			// Example: 25 to add with max 10 shows +10, +10, +5. A max below 1 makes Clamp return
 			// that max.
-			int num = Mathf.Clamp(this.m_AmountToAdd, 1, this.m_MaxIncrement);
-			this.m_AmountToAdd -= num;
-			this.m_CurrentValue += num;
+			int increment = Mathf.Clamp(this.m_AmountToAdd, 1, this.m_MaxIncrement);
+			this.m_AmountToAdd -= increment;
+			this.m_CurrentValue += increment;
 			this.m_LastIncrement = Time.time;
 			this.m_TextMesh.text = this.m_CurrentValue.ToString();
 			if (this.m_AmountToAdd == 0 && this.OnAnimationComplete != null)

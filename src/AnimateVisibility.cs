@@ -59,9 +59,9 @@ public class AnimateVisibility : MonoBehaviour
 		}
 		else if (this.m_LastSwitch + this.m_WaitDuration < Time.time)
 		{
-			bool flag = !this.m_Enabled;
-			this.ToggleRenderers(flag);
-			if (flag)
+			bool visible = !this.m_Enabled;
+			this.ToggleRenderers(visible);
+			if (visible)
 			{
 				this.m_WaitDuration = this.m_VisibleDuration;
 			}

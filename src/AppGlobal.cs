@@ -170,16 +170,16 @@ public class AppGlobal : MonoBehaviour
 	{
 		get
 		{
-			float num = 0f;
-			int num2;
-			for (num2 = 0; num2 < this.m_FpsValues.Length && num2 < this.m_FPSValueIndex; num2++)
+			float sum = 0f;
+			int count;
+			for (count = 0; count < this.m_FpsValues.Length && count < this.m_FPSValueIndex; count++)
 			{
-				num += this.m_FpsValues[num2];
+				sum += this.m_FpsValues[count];
 			}
 			// With no samples this returns 0 instead of dividing by zero.
-			if (num2 > 0)
+			if (count > 0)
 			{
-				return num / (float)num2;
+				return sum / count;
 			}
 			return 0f;
 		}
@@ -189,17 +189,17 @@ public class AppGlobal : MonoBehaviour
 	{
 		get
 		{
-			float num = 0f;
+			float low = 0f;
 			for (int i = 0; i < this.m_FpsValues.Length && i < this.m_FPSValueIndex; i++)
 			{
 				// Zero stands for no minimum yet, so a real sample of 0 is never kept as the low
 				// value.
-				if (num == 0f || this.m_FpsValues[i] < num)
+				if (low == 0f || this.m_FpsValues[i] < low)
 				{
-					num = this.m_FpsValues[i];
+					low = this.m_FpsValues[i];
 				}
 			}
-			return num;
+			return low;
 		}
 	}
 
@@ -207,15 +207,15 @@ public class AppGlobal : MonoBehaviour
 	{
 		get
 		{
-			float num = 0f;
+			float high = 0f;
 			for (int i = 0; i < this.m_FpsValues.Length && i < this.m_FPSValueIndex; i++)
 			{
-				if (this.m_FpsValues[i] > num)
+				if (this.m_FpsValues[i] > high)
 				{
-					num = this.m_FpsValues[i];
+					high = this.m_FpsValues[i];
 				}
 			}
-			return num;
+			return high;
 		}
 	}
 

@@ -58,13 +58,13 @@ public class AsteroidSpawnManager : MonoBehaviour
 		}
 		else if (this.m_NextBurst <= LevelManager.mSceneInfo.m_Time)
 		{
-			int randomInt = this.m_AsteroidsPerBurst.RandomInt;
-			float num = 0f;
-			for (int i = 0; i < randomInt; i++)
+			int asteroidCount = this.m_AsteroidsPerBurst.RandomInt;
+			float delay = 0f;
+			for (int i = 0; i < asteroidCount; i++)
 			{
 				// Each spawn is delayed a further random gap, so a burst spreads out over time.
-				base.Invoke("SpawnAsteroid", num);
-				num += this.m_UnitGap.RandomF;
+				base.Invoke("SpawnAsteroid", delay);
+				delay += this.m_UnitGap.RandomF;
 			}
 			this.m_NextBurst = LevelManager.mSceneInfo.m_Time + this.m_BurstGap.RandomF;
 		}
