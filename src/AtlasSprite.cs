@@ -48,14 +48,14 @@ public class AtlasSprite : MonoBehaviour
 
 	public void SetAtlas(string atlasName)
 	{
-		Material atlasMaterialForName = AtlasSprite.GetAtlasMaterialForName(atlasName);
-		if (atlasMaterialForName != null)
+		Material material = AtlasSprite.GetAtlasMaterialForName(atlasName);
+		if (material != null)
 		{
 			if (this.m_MeshRenderer == null)
 			{
 				this.m_MeshRenderer = base.GetComponent<MeshRenderer>();
 			}
-			this.m_MeshRenderer.sharedMaterial = atlasMaterialForName;
+			this.m_MeshRenderer.sharedMaterial = material;
 			// The data file is loaded again only when the texture name changes.
 			if (this.m_AtlasName != this.m_MeshRenderer.sharedMaterial.mainTexture.name)
 			{
@@ -104,13 +104,13 @@ public class AtlasSprite : MonoBehaviour
 				// query.
 				if (doc.DocumentElement.SelectSingleNode("Sprite[@Name='" + this.m_SpriteName + "']") != null)
 				{
-					string text = doc.DocumentElement.SelectSingleNode("Sprite[@Name='" + this.m_SpriteName + "']").Attributes["Mesh"].Value.ToString();
+					string path = doc.DocumentElement.SelectSingleNode("Sprite[@Name='" + this.m_SpriteName + "']").Attributes["Mesh"].Value;
 					// Drops the file extension and the "Assets/Resources/" prefix, which
 					// Resources.Load needs. A path without a dot throws here.
-					text = text.Substring(0, text.LastIndexOf("."));
-					text = text.Replace("\\", "/");
-					text = text.Replace("Assets/Resources/", string.Empty);
-					mesh = (Resources.Load(text) as Mesh);
+					path = path.Substring(0, path.LastIndexOf("."));
+					path = path.Replace("\\", "/");
+					path = path.Replace("Assets/Resources/", string.Empty);
+					mesh = Resources.Load(path) as Mesh;
 					if (mesh != null)
 					{
 						this.m_MeshFilter.sharedMesh = mesh;
@@ -118,7 +118,7 @@ public class AtlasSprite : MonoBehaviour
 					}
 					else
 					{
-						UnityEngine.Debug.LogError("Failed to load mesh '" + text + "'");
+						UnityEngine.Debug.LogError("Failed to load mesh '" + path + "'");
 					}
 				}
 				else
@@ -146,42 +146,27 @@ public class AtlasSprite : MonoBehaviour
 		XmlDocument xmlDocument = new XmlDocument();
 		// No resolver is set, so external entities in the data file are not fetched.
 		xmlDocument.XmlResolver = null;
-		string text = string.Concat(new string[]
-		{
-			AtlasSprite.mAssetFolder,
-			"/",
-			atlasName,
-			"/",
-			atlasName,
-			"_Data"
-		});
-		text = text.Replace("\\", "/");
+		string path = AtlasSprite.mAssetFolder + "/" + atlasName + "/" + atlasName + "_Data";
+		path = path.Replace("\\", "/");
 		// Example: "Resources/Atlases/Ships/Ships_Data" becomes "Atlases/Ships/Ships_Data".
-		text = text.Replace("Resources/", string.Empty);
-		TextAsset textAsset = Resources.Load(text) as TextAsset;
+		path = path.Replace("Resources/", string.Empty);
+		TextAsset textAsset = Resources.Load(path) as TextAsset;
 		if (textAsset != null)
 		{
 			xmlDocument.LoadXml(textAsset.text);
 		}
 		else
 		{
-			UnityEngine.Debug.LogError("xmlFile '" + text + "' is null");
+			UnityEngine.Debug.LogError("xmlFile '" + path + "' is null");
 		}
 		return xmlDocument;
 	}
 
 	public static Material GetAtlasMaterialForName(string atlasName)
 	{
-		string text = string.Concat(new string[]
-		{
-			AtlasSprite.mAssetFolder,
-			"/",
-			atlasName,
-			"/",
-			atlasName
-		});
-		text = text.Replace("\\", "/");
-		text = text.Replace("Resources/", string.Empty);
-		return Resources.Load(text) as Material;
+		string path = AtlasSprite.mAssetFolder + "/" + atlasName + "/" + atlasName;
+		path = path.Replace("\\", "/");
+		path = path.Replace("Resources/", string.Empty);
+		return Resources.Load(path) as Material;
 	}
 }
