@@ -35,13 +35,13 @@ using com.amazon.device.iap.cpt;
                 m_AmazonIAPService = AmazonIapV2Impl.Instance;
                 
                 //Add callbacks.
-                m_AmazonIAPService.AddGetProductDataResponseListener((GetProductDataResponse eventName) => {
+                m_AmazonIAPService.AddGetProductDataResponseListener((GetProductDataResponse args) => {
 	                try {
-		                foreach (KeyValuePair<string, ProductData> kv in eventName.ProductDataMap) {
+		                foreach (KeyValuePair<string, ProductData> kv in args.ProductDataMap) {
 			                m_AvailableItems.Add(kv.Value);
 		                }
 		                
-		                AddInsWindow.mIsBillingInitialized = eventName.ProductDataMap.Count > 0;
+		                AddInsWindow.mIsBillingInitialized = args.ProductDataMap.Count > 0;
 	                } catch (Exception e) {
 		                WebInterface.StartUploadError(e);
 	                }

@@ -117,10 +117,10 @@ public class EnemyManager : MonoBehaviour
 
     public void ResetAll()
     {        
-        foreach (EnemyShip _EnemyShipPrefab in m_EnemyShips)
+        foreach (EnemyShip enemyShip in m_EnemyShips)
         {
-            _EnemyShipPrefab.m_SpriteBase.Kill();
-            _EnemyShipPrefab.ResetAll();
+            enemyShip.m_SpriteBase.Kill();
+            enemyShip.ResetAll();
         }
         ResetAutoSpawn();
     }

@@ -48,21 +48,21 @@ public class EnemyShipGroupManager : MonoBehaviour
 
     public void ResetAll()
     {
-        foreach (EnemyShipGroup _EnemyShipGroup in m_EnemyShipGroups)
+        foreach (EnemyShipGroup enemyShipGroup in m_EnemyShipGroups)
         {
-            _EnemyShipGroup.Kill();
-            _EnemyShipGroup.ResetAll();
+            enemyShipGroup.Kill();
+            enemyShipGroup.ResetAll();
         }
     }
 
     public void ManualSpawn()
     {
-        foreach (EnemyShipGroup _EnemyShipGroup in m_EnemyShipGroups)
+        foreach (EnemyShipGroup enemyShipGroup in m_EnemyShipGroups)
         {
-            if (_EnemyShipGroup.Available)
+            if (enemyShipGroup.Available)
             {
                 // Only the first free group is launched. If none is free, nothing happens.
-                _EnemyShipGroup.Spawn(m_Transform.position);
+                enemyShipGroup.Spawn(m_Transform.position);
                 m_LastSpawn = LevelManager.mSceneInfo.m_Time;
                 break;
             }

@@ -163,10 +163,10 @@ public class EnvironmentList : MonoBehaviour
     void CreatePatternSpawnManagers()
     {
 
-        PatternSpawnManager _PatternSpawnManager = GetPatternSpawnManagerPrefabForMission(MissionSpawnManager.mCurrentMission);
-        if (_PatternSpawnManager != null)
+        PatternSpawnManager patternSpawnManagerPrefab = GetPatternSpawnManagerPrefabForMission(MissionSpawnManager.mCurrentMission);
+        if (patternSpawnManagerPrefab != null)
         {
-            m_FinalSequenceManager = Instantiate(_PatternSpawnManager) as PatternSpawnManager;
+            m_FinalSequenceManager = Instantiate(patternSpawnManagerPrefab) as PatternSpawnManager;
             // Managers are moved off screen again once the new pattern manager exists.
             ProjectileManager.AdjustAllManagersOutsideScreen();
         }

@@ -23,7 +23,7 @@ public class ErrorMessageDialog : MonoBehaviour
         m_Caption.text = errorMessage;
     }
 
-    void m_ButtonOk_OnMousePressed(object sender, int TouchID)
+    void m_ButtonOk_OnMousePressed(object sender, int touchID)
     {
         gameObject.SetActive(false);
     }
