@@ -28,7 +28,7 @@ public class AppGlobal : MonoBehaviour
 	/// Example: a 1996x1122 screen gives a scale of (2, 2, 1) against the 998x561 design size.
 	/// Screen size is read once, when the class is first used.
 	/// </summary>
-	public static Vector3 mGUIOffsetScale = new Vector3((float)Screen.width / AppGlobal.mDevelopmentScreenSize.x, (float)Screen.height / AppGlobal.mDevelopmentScreenSize.y, 1f);
+	public static Vector3 mGUIOffsetScale = new Vector3(Screen.width / AppGlobal.mDevelopmentScreenSize.x, Screen.height / AppGlobal.mDevelopmentScreenSize.y, 1f);
 
 	public static bool mIsHDVersion = false;
 
@@ -144,7 +144,7 @@ public class AppGlobal : MonoBehaviour
 		if (time > this.m_LastUpdate + this.m_UpdateInterval)
 		{
 			// Frames divided by elapsed seconds since the last sample, roughly once a second.
-			this.m_Fps = (float)this.m_FrameCount / (time - this.m_LastUpdate);
+			this.m_Fps = this.m_FrameCount / (time - this.m_LastUpdate);
 			this.m_FrameCount = 0;
 			this.m_LastUpdate = time;
 		}
@@ -232,9 +232,9 @@ public class AppGlobal : MonoBehaviour
 	private static void InitScale()
 	{
 		// Integer division, so an odd width loses half a pixel.
-		AppGlobal.mCenterScreen = new Vector2((float)(Screen.width / 2), (float)(Screen.height / 2));
+		AppGlobal.mCenterScreen = new Vector2(Screen.width / 2, Screen.height / 2);
 		// This scale is based on 800x480, not on the 998x561 size used for mGUIOffsetScale.
-		AppGlobal.mScale = new Vector2((float)Screen.width / 800f, (float)Screen.height / 480f);
+		AppGlobal.mScale = new Vector2(Screen.width / 800f, Screen.height / 480f);
 		AppGlobal.mScaleSet = true;
 		ProjectileManager.AdjustAllManagersOutsideScreen();
 	}

@@ -23,12 +23,12 @@ public class AssetDebugger : MonoBehaviour
 	private void OnGUI()
 	{
 		// FindObjectsOfTypeAll is run every GUI event, so this is heavy on each frame.
-		GUILayout.Label("All " + Resources.FindObjectsOfTypeAll(typeof(UnityEngine.Object)).Length, new GUILayoutOption[0]);
-		GUILayout.Label("Textures " + Resources.FindObjectsOfTypeAll(typeof(Texture)).Length, new GUILayoutOption[0]);
-		GUILayout.Label("AudioClips " + Resources.FindObjectsOfTypeAll(typeof(AudioClip)).Length, new GUILayoutOption[0]);
-		GUILayout.Label("Meshes " + Resources.FindObjectsOfTypeAll(typeof(Mesh)).Length, new GUILayoutOption[0]);
-		GUILayout.Label("Materials " + Resources.FindObjectsOfTypeAll(typeof(Material)).Length, new GUILayoutOption[0]);
-		GUILayout.Label("GameObjects " + Resources.FindObjectsOfTypeAll(typeof(GameObject)).Length, new GUILayoutOption[0]);
-		GUILayout.Label("Components " + Resources.FindObjectsOfTypeAll(typeof(Component)).Length, new GUILayoutOption[0]);
+		GUILayout.Label("All " + Resources.FindObjectsOfTypeAll(typeof(UnityEngine.Object)).Length);
+		GUILayout.Label("Textures " + Resources.FindObjectsOfTypeAll(typeof(Texture)).Length);
+		GUILayout.Label("AudioClips " + Resources.FindObjectsOfTypeAll(typeof(AudioClip)).Length);
+		GUILayout.Label("Meshes " + Resources.FindObjectsOfTypeAll(typeof(Mesh)).Length);
+		GUILayout.Label("Materials " + Resources.FindObjectsOfTypeAll(typeof(Material)).Length);
+		GUILayout.Label("GameObjects " + Resources.FindObjectsOfTypeAll(typeof(GameObject)).Length);
+		GUILayout.Label("Components " + Resources.FindObjectsOfTypeAll(typeof(Component)).Length);
 	}
 }

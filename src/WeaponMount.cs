@@ -739,7 +739,7 @@ public class WeaponMount : MonoBehaviour
 						// photon. Only the first one with shots above zero is used.
 						m_TotalNumberOfShots = LevelManager.mPlayerInfo.m_WeaponModifiers[(int)LevelManager.mPlayerInfo.m_CurrentWeaponSet,(int)LevelManager.WeaponModifierTypes.CannonStandardNumberOfShots];
 						
-						speedPower = (float)LevelManager.mPlayerInfo.m_WeaponModifiers[(int)LevelManager.mPlayerInfo.m_CurrentWeaponSet,(int)LevelManager.WeaponModifierTypes.CannonSpeedEnhancerLvl];
+						speedPower = LevelManager.mPlayerInfo.m_WeaponModifiers[(int)LevelManager.mPlayerInfo.m_CurrentWeaponSet,(int)LevelManager.WeaponModifierTypes.CannonSpeedEnhancerLvl];
 
 						// Worked example with Q as the enhancer's max quantity. Each level removes
 						// 0.25 × 0.35 / Q seconds from the interval, so at full level the interval
@@ -755,7 +755,7 @@ public class WeaponMount : MonoBehaviour
 					{
 						m_TotalNumberOfShots = LevelManager.mPlayerInfo.m_WeaponModifiers[(int)LevelManager.mPlayerInfo.m_CurrentWeaponSet,(int)LevelManager.WeaponModifierTypes.CannonWaveBladeNumberOfShots];
 						
-						speedPower = (float)LevelManager.mPlayerInfo.m_WeaponModifiers[(int)LevelManager.mPlayerInfo.m_CurrentWeaponSet,(int)LevelManager.WeaponModifierTypes.WaveBladeSpeedEnhancerLvl];
+						speedPower = LevelManager.mPlayerInfo.m_WeaponModifiers[(int)LevelManager.mPlayerInfo.m_CurrentWeaponSet,(int)LevelManager.WeaponModifierTypes.WaveBladeSpeedEnhancerLvl];
 
 						fireTimeDecrease = m_InitialSpawnTime * 0.45f / UniversalProjectile.GetMaxQuantity(WeaponButton.WeaponType.Enhancer_WaveBlade_Speed, true);
 						
@@ -768,7 +768,7 @@ public class WeaponMount : MonoBehaviour
 					{
 						m_TotalNumberOfShots = LevelManager.mPlayerInfo.m_WeaponModifiers[(int)LevelManager.mPlayerInfo.m_CurrentWeaponSet,(int)LevelManager.WeaponModifierTypes.CannonPhotonNumberOfShots];
 						
-						speedPower = (float)LevelManager.mPlayerInfo.m_WeaponModifiers[(int)LevelManager.mPlayerInfo.m_CurrentWeaponSet,(int)LevelManager.WeaponModifierTypes.PhotonCannonSpeedEnhancerLvl];
+						speedPower = LevelManager.mPlayerInfo.m_WeaponModifiers[(int)LevelManager.mPlayerInfo.m_CurrentWeaponSet,(int)LevelManager.WeaponModifierTypes.PhotonCannonSpeedEnhancerLvl];
 
 						fireTimeDecrease = m_InitialSpawnTime * 0.35f / UniversalProjectile.GetMaxQuantity(WeaponButton.WeaponType.Enhancer_PhotonCannon_Speed, true);
 						
@@ -795,7 +795,7 @@ public class WeaponMount : MonoBehaviour
 					m_WarheadType = WeaponButton.WeaponType.Warhead_Cannon_Standard;
 					
 					// The += adds to 0, so the result is the same as assigning the level.
-					speedPower += (float)LevelManager.mPlayerInfo.m_WeaponModifiers[(int)LevelManager.mPlayerInfo.m_CurrentWeaponSet,(int)LevelManager.WeaponModifierTypes.GunnerSpeedEnhancerLvl];
+					speedPower += LevelManager.mPlayerInfo.m_WeaponModifiers[(int)LevelManager.mPlayerInfo.m_CurrentWeaponSet,(int)LevelManager.WeaponModifierTypes.GunnerSpeedEnhancerLvl];
 
 
 					fireTimeDecrease = m_InitialSpawnTime * 0.4f / UniversalProjectile.GetMaxQuantity(WeaponButton.WeaponType.Enhancer_Gunner_Speed, true);
@@ -825,7 +825,7 @@ public class WeaponMount : MonoBehaviour
 					{
 						m_TotalNumberOfShots = LevelManager.mPlayerInfo.m_WeaponModifiers[(int)LevelManager.mPlayerInfo.m_CurrentWeaponSet,(int)LevelManager.WeaponModifierTypes.MissileStandardNumberOfShots];
 						
-						speedPower = (float)LevelManager.mPlayerInfo.m_WeaponModifiers[(int)LevelManager.mPlayerInfo.m_CurrentWeaponSet,(int)LevelManager.WeaponModifierTypes.MissileSpeedEnhancerLvl];
+						speedPower = LevelManager.mPlayerInfo.m_WeaponModifiers[(int)LevelManager.mPlayerInfo.m_CurrentWeaponSet,(int)LevelManager.WeaponModifierTypes.MissileSpeedEnhancerLvl];
 
 						fireTimeDecrease = m_InitialSpawnTime * 0.5f / UniversalProjectile.GetMaxQuantity(WeaponButton.WeaponType.Enhancer_Missile_Speed, true);
 						
@@ -838,7 +838,7 @@ public class WeaponMount : MonoBehaviour
 					{
 						m_TotalNumberOfShots = LevelManager.mPlayerInfo.m_WeaponModifiers[(int)LevelManager.mPlayerInfo.m_CurrentWeaponSet,(int)LevelManager.WeaponModifierTypes.MissilePlasmaNumberOfShots];
 						
-						speedPower = (float)LevelManager.mPlayerInfo.m_WeaponModifiers[(int)LevelManager.mPlayerInfo.m_CurrentWeaponSet,(int)LevelManager.WeaponModifierTypes.PlasmaMissileSpeedEnhancerLvl];
+						speedPower = LevelManager.mPlayerInfo.m_WeaponModifiers[(int)LevelManager.mPlayerInfo.m_CurrentWeaponSet,(int)LevelManager.WeaponModifierTypes.PlasmaMissileSpeedEnhancerLvl];
 
 						fireTimeDecrease = m_InitialSpawnTime * 0.6f / UniversalProjectile.GetMaxQuantity(WeaponButton.WeaponType.Enhancer_PlasmaMissile_Speed, true);
 						
