@@ -117,7 +117,7 @@ public class AppGlobal : MonoBehaviour
 		{
 			if (AppGlobal.mInstallID <= 0)
 			{
-				AppGlobal.mInstallID = PlayerPrefs.GetInt("Install", 0);
+				AppGlobal.mInstallID = PlayerPrefs.GetInt(ppInstallID, 0);
 			}
 			return AppGlobal.mInstallID;
 		}
@@ -127,7 +127,7 @@ public class AppGlobal : MonoBehaviour
 			// Zero or negative values are kept in memory but never saved.
 			if (AppGlobal.mInstallID > 0)
 			{
-				PlayerPrefs.SetInt("Install", AppGlobal.mInstallID);
+				PlayerPrefs.SetInt(ppInstallID, AppGlobal.mInstallID);
 			}
 		}
 	}

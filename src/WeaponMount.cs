@@ -24,7 +24,7 @@ public class WeaponMount : MonoBehaviour
 	
 	/// <summary>
 	/// The numeric values are used as indexes into mWeaponMounts. Any new mount type must go before
-	/// Length, and the array size must grow to match.
+	/// Length, which sizes that array.
 	/// </summary>
 	public enum WeaponMountType : int
 	{
@@ -52,11 +52,10 @@ public class WeaponMount : MonoBehaviour
 	}
 	
 	/// <summary>
-	/// Holds one mount per type, indexed by WeaponMountType. The size of 12 matches
-	/// WeaponMountType.Length. If two mounts share a type, the one whose Awake runs last replaces
-	/// the other.
+	/// Holds one mount per type, indexed by WeaponMountType. If two mounts share a type, the one
+	/// whose Awake runs last replaces the other.
 	/// </summary>
-	public static WeaponMount[] mWeaponMounts = new WeaponMount[12];
+	public static WeaponMount[] mWeaponMounts = new WeaponMount[(int)WeaponMountType.Length];
 	
 	public WeaponMountType m_WeaponMountType = WeaponMountType.Front;
 
