@@ -1,9 +1,8 @@
 using UnityEngine;
 
 /// <summary>
-/// A pooled HUD label driven by a Behavior. Hide always returns it to Stopped and deactivates its
-/// GameObject. Deactivating the object does not cancel pending Invoke calls, and this class never
-/// cancels them itself.
+/// A pooled HUD label driven by a Behavior. Hide always returns it to Stopped, cancels its pending
+/// Invoke calls and deactivates its GameObject.
 /// </summary>
 [RequireComponent(typeof(TextMesh))]
 public class ScrollingText : MonoBehaviour
